@@ -1008,7 +1008,7 @@ namespace Library
 					args="/select,\""+path+"\"";
 			}
 
-			string exe=Path.Combine(Path.GetDirectoryName(Env.SystemDirectory),"explorer.exe");
+			string exe=Path.Combine(Env.GetFolderPath(Env.SpecialFolder.Windows),"explorer.exe");
 			try{
 				Process.Start(exe,args).Dispose();
 			} catch

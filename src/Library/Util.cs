@@ -1085,8 +1085,8 @@ namespace Library {
 				// RegNotifyChangeKeyValue needs the raw HKEY. This depends on that field name in
 				// the framework's RegistryKey implementation.
 				IntPtr hKey = ((SafeHandle)typeof(RegistryKey).
-					GetField("hkey", BindingFlags.Instance | BindingFlags.NonPublic).
-					GetValue(oRegKey)).DangerousGetHandle();
+					GetField("hkey", BindingFlags.Instance | BindingFlags.NonPublic)?.
+					GetValue(oRegKey))?.DangerousGetHandle() ?? IntPtr.Zero;
 				int iRet;
 				while(true) {
 					// Blocks this thread until the key or a subkey changes (watchSubtree true, no

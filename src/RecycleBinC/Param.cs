@@ -1347,7 +1347,7 @@ internal static class Param {
 				break;
 			case "-confirm" : case "+confirm" : case "-co" : case "+co" :
 				//選択削除時による確認ダイアログ
-				bNotConfirm = (sOpt[0] == '-');
+				bNotConfirm = (sOpt[0] == '+');
 				sError = "";
 				break;
 			case "-failreport" : case "+failreport" :
@@ -1427,8 +1427,8 @@ internal static class Param {
 					bInfoDeskShow = true;
 				} else if( sChoice != "" ) break;
 				eInfoDesktop = ( bPlus ) ?
-					( eInfoDesktop | EInfo.Shown | EInfo.AutoColor ) :
-					( eInfoDesktop & ~EInfo.Shown );
+					( eInfoDesktop | EInfo.Desktop | EInfo.AutoColor ) :
+					( eInfoDesktop & ~EInfo.Desktop );
 				sError = "";
 				break;
 			case "-icon" : case "-ic" :

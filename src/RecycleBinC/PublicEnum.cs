@@ -60,7 +60,7 @@ namespace RecycleBinC
 	}
 
 	internal enum DriveMode : int {
-		DriveAll, DriveSpec, DriveExcl
+		DriveAll, DriveSpec, DriveExcl, Pinned
 	}
 
 	internal enum EMouseButton : int {

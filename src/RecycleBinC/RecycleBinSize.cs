@@ -146,12 +146,10 @@ namespace RecycleBinC
                 if (RecycleBinC.bDevEnv) {
                     MsgBoxA.MBox("StartUpdateWhenChanged(): !oThread.IsAlive.\r\nThreadState: " + oThread.ThreadState.ToString());
                 }
-            } else {
-                oThread = new System.Threading.Thread(Start);
-                oThread.IsBackground = true;
             }
-            // Calling Start on a thread that has already finished throws, so restarting after the
-            // watcher has stopped reaches this call with a dead thread.
+            // A thread that has finished cannot be started again, so a new one is made.
+            oThread = new System.Threading.Thread(Start);
+            oThread.IsBackground = true;
             oThread.Start();
         }
 
@@ -170,7 +168,7 @@ namespace RecycleBinC
             Microsoft.Win32.RegistryKey oReg = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(csPathBitBucket);
             // RegistryKey does not expose its native handle, so it is read from the non-public
             // field by reflection; oReg must stay open while the handle is in use.
-            IntPtr hkey = ((System.Runtime.InteropServices.SafeHandle)typeof(Microsoft.Win32.RegistryKey).GetField("hkey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(oReg)).DangerousGetHandle();
+            IntPtr hkey = ((System.Runtime.InteropServices.SafeHandle)typeof(Microsoft.Win32.RegistryKey).GetField("hkey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(oReg))?.DangerousGetHandle() ?? IntPtr.Zero;
 
             while (true) {
                 try {

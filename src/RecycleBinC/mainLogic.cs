@@ -40,7 +40,7 @@ internal static void Here() {
     oUfRecyBin.FreeIcon(bFree: false);  // Extract original pbIcon image
     eState = EState.StartPause;
     oUfRecyBin.PrepareIcon();
-    oUfRecyBin.UpdateIcon(bStatus: true);
+    oUfRecyBin.UpdateIcon(bForce: true);
     // Set pbIcon parameters
 
     oFreeIcon.Location = oUfRecyBin.Location;
@@ -104,7 +104,7 @@ internal static void tmHere_Tick(object sender, EventArgs e) {
             }
             eState = EState.Idle;
             oUfRecyBin.PrepareIcon();
-            oUfRecyBin.UpdateIcon(bStatus: true);
+            oUfRecyBin.UpdateIcon(bForce: true);
             oUfRecyBin.mUfRecyBin.ReleaseMutex();
             return;  // Do not restart timer, as state remains in EState.Idle
     }

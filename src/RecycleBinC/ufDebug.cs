@@ -207,6 +207,7 @@ namespace RecycleBinC
             this.rtLog.TabIndex = 2;
             this.rtLog.Text = "";
             this.rtLog.Visible = false;
+            this.rtLog.TextChanged += new EventHandler(this.tbDebug_TextChanged);
             //
             // btDebug
             //

@@ -15,9 +15,7 @@ namespace RecycleBinC
         internal float fSize {
             get { return _fSize; }
             set {
-                // The check tests the current value, not the incoming value, so a negative value
-                // is accepted once and only rejected on the next assignment.
-                if (fSize < 0) {
+                if (value < 0) {
                     throw new ArgumentOutOfRangeException("fSize", "値が負です。");
                 }
                 _fSize = value;

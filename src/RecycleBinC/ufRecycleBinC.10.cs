@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Text;
-using RecycleBinSize;
+using static RecycleBinC.RecycleBinSize;
 using System.Globalization;
 using Microsoft.Win32;
 using Library;
@@ -91,7 +91,7 @@ namespace RecycleBinC
         void GetShellAndRecycleBin()
         {
             // Shell.Application から
-            oShell = Activator.CreateInstance(Type.GetTypeFromProgID("Shell.Application"));
+            oShell = Microsoft.VisualBasic.Interaction.CreateObject("Shell.Application");
             // ciSsfBITBUCKET selects the recycle bin namespace. Late binding through dynamic needs
             // no interop assembly for Shell.Application.
             oRecycleBin = ((dynamic)oShell).NameSpace(ciSsfBITBUCKET);
@@ -267,7 +267,7 @@ namespace RecycleBinC
                             }
                         }
                         string sSpace = "";
-                        if (Param.clSpace.eShow != EHowToShow.Hide) {
+                        if (Param.clSpace.eShow != CheckState.Unchecked) {
                             // -1 marks an unknown free space. The value is cast to ulong only
                             // after this check.
                             if (info.FreeSpace != -1) {
@@ -279,7 +279,7 @@ namespace RecycleBinC
                             }
                         }
                         sbInfo.Append("\n");
-                        if (Param.eDateFmt != DateFmt.NoChange && info.Info.uItems != 0)
+                        if (Param.eDateFmt != DateFmt.None && info.Info.uItems != 0)
                             sbInfo.Append("　　").Append(sDateDelete(info.DateMin, info.DateMax)).Append('\n');
                         if (sSpace != "" && !Param.clSpace.bLineEnd)
                             sbInfo.Append("　　").Append(sSpace).Append('\n');
@@ -338,7 +338,7 @@ namespace RecycleBinC
                 // bBinEach is false
                 sbInfo.Append(sItemsAndSize(oBinAll.Info.uItems, oBinAll.Info.uSize, 0)).Append('\n');
 
-                if (Param.eDateFmt != DateFmt.NoChange && oBinAll.Info.uItems != 0)
+                if (Param.eDateFmt != DateFmt.None && oBinAll.Info.uItems != 0)
                     sbInfo.Append(sDateDelete(oBinAll.DateMin, oBinAll.DateMax)).Append('\n');
 
                 if (Param.bShowRemain == CheckState.Checked) {
@@ -356,7 +356,7 @@ namespace RecycleBinC
                 }
 
                     // QuerySizeAndSetNotify() で oRecyceBin.GetDetailsOf() を呼んでいるので、!bBinInfo は不要。
-                if ((Param.clSpace.eShow != EHowToShow.Hide) && cFreeMax != '0') {
+                if ((Param.clSpace.eShow != CheckState.Unchecked) && cFreeMax != '\0') {
                     string sSpace1 = sSizeString((ulong)lFreeMax, Param.clSpace.eFormat, Param.clSpace.iDigit, Param.clSpace.bUnitB);
                     // With one drive only, its own free space is shown. Otherwise the largest
                     // drive and the total are shown.
@@ -377,7 +377,7 @@ namespace RecycleBinC
             if (oUfInfo.bTitleBar == false)
                 oUfInfo.AdjustLocation();
 
-            if (bDateFormatAgo || Param.clSpace.eShow != EHowToShow.Hide)
+            if (bDateFormatAgo || Param.clSpace.eShow != CheckState.Unchecked)
                 StartAgoTimer(false);
             mDcInfo.ReleaseMutex();
             if (!bLocked)
@@ -655,7 +655,7 @@ namespace RecycleBinC
                             if ((int)(bEmpty ? oFreeIcon.eEmpty : oFreeIcon.eNotEmpty) >= 8) {
                                 // 24x24 の画像を 48x48 の PictureBox に描画するとき、OCX の画像がまだ一瞬表示されているのに
                                 // 表示しているというか、PictureBox の ImageLocation 機能でロードされるようだ。
-                                float fZoom = (float)oFreeIcon.oBmpEmpty.Width / (int)(oHere.eState == EHereState.NoHere ? oFreeIcon.Size : oHere.oIconSize).Width;
+                                float fZoom = (float)oFreeIcon.oBmpEmpty.Width / (int)(oHere.eState == oHere.EState.Idle ? oFreeIcon.Size : oHere.oIconSize).Width;
                                 oGr.ScaleTransform(fZoom, fZoom);
                             }
                             DrawNumItems(oGr, sNumber, oFont, oClr, oFreeIcon.oEdge);
@@ -711,8 +711,8 @@ namespace RecycleBinC
         /// </summary>
         bool bNotIconNum(IconNum eI, bool bEmpty)
         {
-            return eI == IconNum.None || (bEmpty && ((eI >= IconNum.ItemAndSize && eI <= IconNum.SizeOnly) ||
-                (eI >= IconNum.PercentItem && eI <= IconNum.BytesPercent)));
+            return eI == IconNum.None || (bEmpty && ((eI >= IconNum.Items && eI <= IconNum.Size10G) ||
+                (eI >= IconNum.SizePer && eI <= IconNum.RemainPer)));
         }
         #endregion
     }

@@ -305,8 +305,8 @@ namespace RecycleBinC {
             ctMenuStrip.Close();
             MenuDisposeItems(ctMenuStrip);
             if (oShell != null) {
-                Marshal.ReleaseComObject(oRecycleBin);
-                Marshal.ReleaseComObject(oShell);
+                ReleaseComObject(oRecycleBin);
+                ReleaseComObject(oShell);
                 oShell = null;
             }
             // Every form drops its icon reference before the native handle is destroyed and the
@@ -401,7 +401,7 @@ namespace RecycleBinC {
         /// ReleaseMutex at the end.
         /// </summary>
         internal void ShowInfoResetHideTimer() {
-            if (oHere.eState != EState.Normal) return;
+            if (oHere.eState != oHere.EState.Idle) return;
             ufInfo.mTmHideUfInfo.WaitOne();
             var oInfoForm = oUfInfo.oInfoForm;
             var fInfoVisible = oInfoForm.Visible;
@@ -491,7 +491,7 @@ namespace RecycleBinC {
         }
         internal string sGetTitleDrive() {
             return Param.eDriveMode switch {
-                DriveMode.AllFixed => Param.clText.AllDrive,
+                DriveMode.DriveAll => Param.clText.AllDrive,
                 DriveMode.DriveSpec => Param.clText.Drive + Param.sDriveSpec,
                 _ => Param.sDriveSpec + Param.clText.ExDrive // DriveSpecEx
             };
@@ -525,7 +525,7 @@ namespace RecycleBinC {
             if (tmQuery.Enabled) {  // in 60 sec interval
                 return;
             }
-            Param.uDefectVal[(int)CDefect.Val.Recover] += 1;
+            Param.uDefectVal[(int)DefectVal.QueryAdditional] += 1;
             mDcInfo.WaitOne();
             // The old results are copied under the mutex, so the comparison after the new query
             // sees a stable snapshot.
@@ -537,29 +537,29 @@ namespace RecycleBinC {
             // when an entry differs (through the break). It becomes false only when every entry
             // matches its old copy.
             bool fRecovered = true;
-            if (Param.clSpace.eShow == CSpace.Show.Never) {
+            if (Param.clSpace.eShow == CheckState.Unchecked) {
                 if (dcInfo.Count != dcOld.Count) {
-                    Param.uDefectVal[(int)CDefect.Val.CountNG] += 1;
+                    Param.uDefectVal[(int)DefectVal.NumberOfDrives] += 1;
                 }
                 else {
                     foreach (var oEntry in dcInfo) {
                         fRecovered = true;
                         if (!dcOld.ContainsKey(oEntry.Key)) {
-                            Param.uDefectVal[(int)CDefect.Val.KeyNG] += 1;
+                            Param.uDefectVal[(int)DefectVal.DriveName] += 1;
                             break;
                         }
                         var oInfoOld = dcOld[oEntry.Key];
                         if (oEntry.Value.hResult != oInfoOld.hResult) {
-                            Param.uDefectVal[(int)CDefect.Val.ResultNG] += 1;
+                            Param.uDefectVal[(int)DefectVal.hResult] += 1;
                             break;
                         }
                         if (oEntry.Value.hResult == 0) {
                             if (oEntry.Value.Info.uItems != oInfoOld.Info.uItems) {
-                                Param.uDefectVal[(int)CDefect.Val.ItemsNG] += 1;
+                                Param.uDefectVal[(int)DefectVal.uItems] += 1;
                                 break;
                             }
                             else if (oEntry.Value.Info.uSize != oInfoOld.Info.uSize) {
-                                Param.uDefectVal[(int)CDefect.Val.SizeNG] += 1;
+                                Param.uDefectVal[(int)DefectVal.uSize] += 1;
                                 break;
                             }
                         }

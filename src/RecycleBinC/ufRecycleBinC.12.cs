@@ -611,8 +611,8 @@ namespace RecycleBinC
                         }
                         else
                         {
-                            bool bDriveInfo = (eNum >= IconNum.Items10 && eNum <= IconNum.ItemsMB3);
-                            if (((eNum >= IconNum.Drive1 && eNum <= IconNum.DriveFreeMB)) | bDriveInfo)
+                            bool bDriveInfo = (eNum >= IconNum.Items10 && eNum <= IconNum.Size10G);
+                            if (((eNum >= IconNum.SizePer && eNum <= IconNum.UsagePer)) | bDriveInfo)
                             {
                                 char cDrive;
                                 if (oFirstDriveInfo(out cDrive) != null)

@@ -70,7 +70,11 @@ namespace RecycleBinC
         /// <summary>
         /// 開発環境配下かどうか
         /// </summary>
+#if DEBUG
+        static bool bDevEnv_ = true;
+#else
         static bool bDevEnv_ = false;
+#endif
 
         internal static bool bDevEnv
         {

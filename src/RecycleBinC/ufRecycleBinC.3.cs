@@ -126,9 +126,8 @@ namespace RecycleBinC {
       Process oProcess = null;
 
       if (bNew) {
-        // The Windows folder is the parent of the system directory, which is where explorer.exe
-        // lives.
-        oPsi.FileName = Path.Combine(Path.GetDirectoryName(Environment.SystemDirectory), "explorer.exe");
+        // explorer.exe lives in the Windows folder.
+        oPsi.FileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "explorer.exe");
         // "/n," asks explorer for a new window opened at the recycle bin.
         oPsi.Arguments = "/n," + ufRecycleBinC.csRecycleBin;
         sMsg = "explorer.exe を起動できません。";
@@ -341,10 +340,10 @@ namespace RecycleBinC {
               break;
 
             case CtMenu.Help:
-              // Show-help and about are the two entries that follow Help in the flag array.
-              bool bShowHelp = Param.baMenu[(int)CtMenu.Help + 1] | bAll;
-              bool bAbout = Param.baMenu[(int)CtMenu.Help + 2] | bAll;
-              string sPictureAbout = saMenu[(((int)CtMenu.Help + 2) * 2) + 1];
+              // Show-help is Help's own entry in the flag array and about is the one that follows it.
+              bool bShowHelp = Param.baMenu[(int)CtMenu.Help] | bAll;
+              bool bAbout = Param.baMenu[(int)CtMenu.Help + 1] | bAll;
+              string sPictureAbout = saMenu[(((int)CtMenu.Help + 1) * 2) + 1];
               if (bShowHelp || bAbout) {
                 bool bFormSettings = fForm == ufRecycleBinC.oUfSettings;
                 sTag = "ShowHelp " + (bFormSettings ? "S" : "N");
@@ -369,7 +368,7 @@ namespace RecycleBinC {
                 }
                 // The form the menu opened over is stored on About so the about box can be shown
                 // over that form.
-                this.tsmiAbout.Tag = fForm;
+                if (bAbout) this.tsmiAbout.Tag = fForm;
               }
               break;
 
@@ -765,9 +764,8 @@ namespace RecycleBinC {
           ctMenuStrip.Close();
           hWnd = NativeMethods.ShellExecute(IntPtr.Zero, "properties", csRecycleBin,
             null, null, NativeMethods.ShowCommands.SW_SHOWNORMAL);
-          // ShellExecute reports failure with a return value of 32 or less; this compares against
-          // ciClearDateMax.
-          if (hWnd.ToInt32() < ufRecycleBinC.ciClearDateMax) {
+          // ShellExecute reports failure with a return value of 32 or less.
+          if (hWnd.ToInt32() <= 32) {
             MsgBoxA.MBox(string.Format("Error in ShellExecute(). Result: {0}", hWnd.ToInt32()));
           }
           break;

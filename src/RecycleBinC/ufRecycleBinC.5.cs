@@ -47,7 +47,7 @@ public partial class ufRecycleBinC
                 sWrn = "未満";
         }
         else {
-            if (dtAgo < oBinAllDateMin)
+            if (dtAgo < (sArg == csTagAllDrive ? oBinAllDateMin : dcInfoDateMin))
                 sWrn = "間以前";
         }
         if (!(sWrn == null)) {
@@ -83,14 +83,14 @@ public partial class ufRecycleBinC
             if (arg.IndexOf(oRecycleBin.GetDetailsOf(item, 1)[0].ToString().ToUpper()[0]) >= 0) {
                 /* 但し、ClearUndeleteDate()は、
                  * 　「元のフォルダ」が消失していて、「元の・・・」ができないファイルも対象 */
-                if (!bParseBinDate(this, oRecycleBin.GetDetailsOf(item, 2), out dt, "ClearUndeleteDateBody()"))
+                if (!bParseBinDate(oRecycleBin.GetDetailsOf(item, 2), out dt, "ClearUndeleteDateBody()"))
                     return;
                 // bNew keeps only items deleted after dtAgo, skipping those at or before it;
                 // otherwise only items at or before dtAgo are kept, skipping those after it.
                 if ( bNew ? dt <= dtAgo : dt > dtAgo )
                     continue;
                 /* サイズ集計 */
-                bParseBinSize(this, oRecycleBin.GetDetailsOf(item, 3), out cbItem);
+                bParseBinSize(oRecycleBin.GetDetailsOf(item, 3), out cbItem);
                 cbSx += cbItem;
                 /* 最初の1個だけ選択 */
                 if (iC == 0)
@@ -98,7 +98,7 @@ public partial class ufRecycleBinC
                 /* 後は、追加選択 */
                 Items.SelectItem(item, 1);     /* Selected = 1 = 0x0001  アイテムを選択する */
                 iC += 1;
-                Marshal.ReleaseComObject(item);
+                ReleaseComObject(item);
             }
         }
         // With zero matches SelectedItems() is not invoked at all, so a Delete or Undelete never
@@ -131,9 +131,9 @@ public partial class ufRecycleBinC
 
         // The selection view is released before the window quits, and the window itself is
         // released last.
-        Marshal.ReleaseComObject(Items);
+        ReleaseComObject(Items);
         sbwBin.Quit();
-        Marshal.ReleaseComObject(sbwBin);
+        ReleaseComObject(sbwBin);
     }
 }
 }

@@ -31,7 +31,7 @@ namespace RecycleBinC {
 
             // string -> DateTime
             DateTime dtAgo  = DateTime.MinValue;
-            if (!Util.bAgo1(sAgo, DateTime.Now, out dtAgo)) {
+            if (!Util.bAgo1(sAgo, DateTime.Now, ref dtAgo)) {
                 MsgBoxA.MBox("Error in UndeleteNewBody(): sAgo: " + sAgo);
                 return;
             }
@@ -101,7 +101,7 @@ namespace RecycleBinC {
                 bParseBinSize(fName, out ul);
                 ulBytesUndelete += ul;
 
-                Marshal.ReleaseComObject(oFolderItem);
+                ReleaseComObject(oFolderItem);
             }
 
             if (iCountUndelete == 0) {
@@ -126,9 +126,9 @@ namespace RecycleBinC {
             if (!bWaitReadyComplete(oSB, Param.iSleepMillisec, Param.dTimeoutSec, Param.iReadyComplete)) {
                 MsgBoxA.MBox("UndeleteNewBody(): bWaitReadyComplete() Timeout.");
             }
-            Marshal.ReleaseComObject(sh);
+            ReleaseComObject(sh);
             oSB.Quit();
-            Marshal.ReleaseComObject(oSB);
+            ReleaseComObject(oSB);
         } // UndeleteNewBody
     } // class ufRecycleBinC
 } // namespace RecycleBinC

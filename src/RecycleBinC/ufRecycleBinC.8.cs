@@ -32,7 +32,7 @@ namespace RecycleBinC
                 foreach (SHDocVw.ShellBrowserWindow oBrw in oFindBinBrowser())
                 {   //foreach
                     if (oBrwOld.Contains(oBrw))
-                        Marshal.ReleaseComObject(oBrw);
+                        ReleaseComObject(oBrw);
                     else
                         oBrwNew = oBrw;
                 }   //endforeach
@@ -49,7 +49,7 @@ namespace RecycleBinC
             // null if no new window appeared before the timeout.
             foreach (SHDocVw.ShellBrowserWindow oBrw in oBrwOld)
                 if (oBrw != oBrwNew)
-                    Marshal.ReleaseComObject(oBrw);
+                    ReleaseComObject(oBrw);
 
             return oBrwNew;
         }
@@ -131,11 +131,11 @@ namespace RecycleBinC
                 if (b)
                     oResult.Add(oBrw);
                 else
-                    Marshal.ReleaseComObject(oBrw);
+                    ReleaseComObject(oBrw);
             }   //foreach
             // The collection itself is released; non-matching windows were released inside the
             // loop.
-            Marshal.ReleaseComObject(oShlWins);
+            ReleaseComObject(oShlWins);
 
 
             return oResult;

@@ -53,7 +53,7 @@ namespace RecycleBinC {
                 dynamic h3 = oRecycleBin.GetDetailsOf(dr, 2);// 削除日時
                 dynamic h2 = oRecycleBin.GetDetailsOf(dr, 3);// サイズ
                 dynamic h5 = oRecycleBin.GetDetailsOf(dr, 5);// 更新日時
-                Marshal.ReleaseComObject(dr);
+                ReleaseComObject(dr);
                 // A deletion date that cannot be parsed aborts the whole run, so nothing is
                 // restored or deleted.
                 if (!bParseBinDate(h3, out outdateDelete, "UndeleteOrClearBody()")) {
@@ -146,7 +146,7 @@ namespace RecycleBinC {
                             bIsDone = true;
                         }
                         if (bUndelete == true || bUndusableExist == false) {
-                            Marshal.ReleaseComObject(dr);
+                            ReleaseComObject(dr);
                         }
                     }
                     if (bIsDone == false) {// 条件成立しない場合は継続確認
@@ -216,7 +216,7 @@ namespace RecycleBinC {
                         break;
                     }
                 }
-                Marshal.ReleaseComObject(dr);
+                ReleaseComObject(dr);
             }
             if (iSelect == 0) {
                 MsgBoxA.MBox("消去対象がなくなりました。");
@@ -231,9 +231,9 @@ namespace RecycleBinC {
                 MsgBoxA.MBox("UndeleteOrClearLast(): bWaitReadyComplete() Timeout.");
             }
         
-            Marshal.ReleaseComObject(doc);
+            ReleaseComObject(doc);
             oBrowse.Quit();
-            Marshal.ReleaseComObject(oBrowse);
+            ReleaseComObject(oBrowse);
             return;
         }
         #endregion

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Library;
-using RecycleBinSize;
+using static RecycleBinC.RecycleBinSize;
 
 namespace RecycleBinC
 {
@@ -148,7 +148,7 @@ namespace RecycleBinC
 		private long lMemSize = 0;
 		private long lMemSizeIni = 0;
 
-		private static object oRecycleBin;
+		private static dynamic oRecycleBin;
 		private Dictionary< char, List< BinItem >> dcBinDate = new Dictionary<char,List<BinItem>>();
 		private bool bRecyBinDisabled = false;
 		private ToolStripMenuItem tsmiAbout;
@@ -203,6 +203,7 @@ namespace RecycleBinC
 				Param.clText.Hour, Param.clText.Minute, Param.clText.Second };
 
 			tmRecover.Interval = Param.iRecoverInterval;
+			tmRecover.Enabled = Param.bRecoverOn;
 			tmWallPaper.Interval = ciWallPaperDelay;
 
 			// --- free icon 設定 ---
@@ -288,7 +289,7 @@ namespace RecycleBinC
 
 			QueryAndSetNotify();
 
-			if(Param.bShowRemain != ShowRemain.None || bNumRemain())
+			if(Param.bShowRemain != CheckState.Unchecked || bNumRemain())
 			{
 				QuerySizeAndSetNotify();
 			}
@@ -413,9 +414,9 @@ namespace RecycleBinC
 			}
 		}
 
-		internal void FreeIcon(bool bShow)
+		internal void FreeIcon(bool bFree)
 		{
-			if(bShow)
+			if(bFree)
 			{
 				Show();
 				Opacity = 1;
@@ -529,7 +530,7 @@ namespace RecycleBinC
 			}
 
 			int iBitPerPixcel = Screen.FromControl(this).BitsPerPixel;
-			bool bIco = eIcon >= ResIcon.Icon16ExtBeg;
+			bool bIco = eIcon >= ResIcon.ExtA;
 			Icon oIcon;
 
 			if(!bIco)
@@ -538,7 +539,7 @@ namespace RecycleBinC
 			}
 			else
 			{
-				int iExt = (int)eIcon - (int)ResIcon.Icon16ExtBeg;
+				int iExt = (int)eIcon - (int)ResIcon.ExtA;
 				string sErrText;
 				oIcon = Util.ExtractIconExeDllIco(
 					Param.saIconExt[iExt], Param.iaIconIdxExt[iExt],
@@ -687,7 +688,7 @@ namespace RecycleBinC
 			DateTime dtNow = DateTime.Now;
 			DriveInfo[] oaDrive = DriveInfo.GetDrives();
 
-			if(Param.eDriveMode == DriveMode.All)
+			if(Param.eDriveMode == DriveMode.DriveAll)
 			{
 				for(int i = 0 ; i < oaDrive.Length ; ++i)
 				{

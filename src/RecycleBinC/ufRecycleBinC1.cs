@@ -279,22 +279,21 @@ namespace RecycleBinC
         {
             switch (Param.eDateFmt)
             {
-                case DateFmt.Hours:
-                case DateFmt.Minutes:
-                case DateFmt.Seconds:
-                case DateFmt.ShortVariable:
-                case DateFmt.Variable:
-                case DateFmt.LongVariable:
-                case DateFmt.AgoVariable:
+                case DateFmt.Ago:
+                case DateFmt.AgoWeek:
+                case DateFmt.AgoDay:
+                case DateFmt.AgoHour:
+                case DateFmt.AgoMinute:
+                case DateFmt.AgoAndAgoMinute:
+                case DateFmt.AgoAndAbs:
+                case DateFmt.AbsAndAgo:
                     bDateFormatAgo = true;
                     return;
-                case DateFmt.ShowElapsed:
-                case DateFmt.ShortDate:
-                case DateFmt.ShortTime:
-                case DateFmt.ShortDateTime:
-                case DateFmt.LongDate:
-                case DateFmt.LongTime:
-                case DateFmt.LongDateTime:
+                case DateFmt.Absolute:
+                case DateFmt.AbsWithWeek:
+                case DateFmt.Wareki:
+                case DateFmt.AbsWithYear:
+                case DateFmt.WaWithYear:
                     break;
                 default:
                     break;
@@ -511,7 +510,7 @@ namespace RecycleBinC
         {
             bMouseEnter = true;
             // 設定動的変更対応
-            for (int i = 0; i < ufSettings.iMouseButtons; i ++)
+            for (int i = 0; i < eaClick.Length; i ++)
             {
                 EClick c = eaClick[i];
                 bMouseEnter = (c != EClick.Inform && c != EClick.InformSw);
@@ -678,7 +677,7 @@ namespace RecycleBinC
                     {
                         bFreeIcon = true;
                     }
-                    else if (sender == this)
+                    else if (sender == pbIcon)
                     {
                         bNotifyIcon = true;
                     }
@@ -755,7 +754,7 @@ namespace RecycleBinC
         internal void QuerySizeAndSetNotify()
         {
             bool   bExclude = (Param.eDriveMode == DriveMode.DriveExcl);
-            string sDrive = (Param.eDriveMode == DriveMode.FileWatch ? null : Param.sDriveSpec);
+            string sDrive = (Param.eDriveMode == DriveMode.DriveAll ? null : Param.sDriveSpec);
             RecycleBinSize.GetBinSize(bExclude, sDrive, dcBinSize);
             RecycleBinSize.StartUpdateWhenChanged(bExclude, sDrive, dcBinSize, InvokeBinSizeChanged);
         }

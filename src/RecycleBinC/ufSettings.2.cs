@@ -41,7 +41,7 @@ namespace RecycleBinC
             // In Disable mode the drive text is neither checked nor normalized, and line 171 then
             // leaves Param.sDriveSpec unchanged. A disabled spec is therefore kept as it was, not
             // cleared.
-            string sMsgDrive = (eDriveMode == DriveMode.Disable) ? null : sTestDriveSpecAndNormalize(eDriveMode, ref sDriveSpec);
+            string sMsgDrive = (eDriveMode == DriveMode.DriveAll) ? null : sTestDriveSpecAndNormalize(eDriveMode, ref sDriveSpec);
             if( sMsgDrive != null ){
                 this.tcSettings.SelectedTab = tpGeneral;
                 MsgBoxA.MBox(this, sMsgDrive);
@@ -78,7 +78,7 @@ namespace RecycleBinC
             bEqual = false;
             bool bOp3 = false;
             for( iTag = 0; iTag < 2; iTag++ ){
-                ToolStrip ts = ( iTag == 0 ) ? this.cmClickButton : this.cmInfoClickBt;
+                ComboBox ts = ( iTag == 0 ) ? this.cmClickButton : this.cmInfoClickBt;
                 oaId = ( object[] )ts.Tag;
                 EClick[] eaClk = ( iTag == 0 ) ? ufRecycleBinC.eaClick : ufRecycleBinC.eaInfoClick;
                 for( int i = 0; i < oaId.Length; i++ ){
@@ -179,7 +179,7 @@ namespace RecycleBinC
                             tcSettings.SelectedTab = tpMenu;
                             var bTemporary = (this.cxMenuAll.CheckState == CheckState.Indeterminate);
                             var sMsg = "“" + this.cxMenuAll.Text + "” が" + (bTemporary ? "一時的表示に" : "") + "設定されましたが “" + lvMenu.Columns[0].Text + "” では非表示に設定されてます。" + (bTemporary ? "設定の効果がありません。" : "一度メニュー項目選択後は非表示になります。") + "\r\n" + "\n" + "このまま継続して良いですか。";
-                            if (MsgBoxA.MBox(this, sMsg) == DialogResult.Yes) {
+                            if (MsgBoxA.MBox(this, sMsg, MsgBoxA.MBBtns.YesNo) == DialogResult.Yes) {
                                 break;
                             }
                             this.cxMenuAll.Focus();
@@ -193,7 +193,7 @@ namespace RecycleBinC
 
             ufInfo.mTmHideUfInfo.WaitOne();     //	ufInfo排他
             Param.eDriveMode = eDriveMode;
-            if( eDriveMode != DriveMode.Disable ){
+            if( eDriveMode != DriveMode.DriveAll ){
                 Param.sDriveSpec = sDriveSpec;      //	一時保存排他。OK閉じ後も値保持排他
             }
             Param.bBinEach = this.cxBinEach.Checked;
@@ -216,7 +216,7 @@ namespace RecycleBinC
             bool bIniOp = !Param.bFreeIcon && this.cxFreeIcon.Checked;	//	同上
             Param.bFreeIcon = this.cxFreeIcon.Checked;
             bIniOp |= ( oFreeIcon.eZOrder == EZOrder.Top ) && !this.cxFreeIconTopMost.Checked;
-            oFreeIcon.eZOrder = this.cxFreeIconTopMost.Checked ? EZOrder.Top : ( this.cxFreeIconBottomMost.Checked ? EZOrder.Bottom : EZOrder.Normal );
+            oFreeIcon.eZOrder = this.cxFreeIconTopMost.Checked ? EZOrder.Top : ( this.cxFreeIconBottomMost.Checked ? EZOrder.Bottom : EZOrder.None );
             bIniOp |= (oFreeIcon.eEmpty != (ResIcon)this.cmFreeIconEmpty.SelectedIndex) || (oFreeIcon.eNotEmpty != (ResIcon)this.cmFreeIconNotEmpty.SelectedIndex);
             oFreeIcon.eEmpty = ( ResIcon )this.cmFreeIconEmpty.SelectedIndex;
             oFreeIcon.eNotEmpty = ( ResIcon )this.cmFreeIconNotEmpty.SelectedIndex;
@@ -333,13 +333,13 @@ namespace RecycleBinC
             // The same color button serves two modes. In window mode it gives the font and
             // background colors. In desktop mode it gives the desktop font color, and the back
             // color is used as the transparency key only when the Image flag is set.
-            if( ( this.eInfoDesktop & EInfo.Desktop ) == EInfo.None ){
+            if( ( this.eInfoDesktop & EInfo.Desktop ) == 0 ){
                 Param.oInfoFont.Color = this.btInfoColor.ForeColor;
                 Param.oInfoBgColor = this.btInfoColor.BackColor;
             }
             else {
                 Param.oDesktopFontColor = this.btInfoColor.ForeColor;
-                if( ( this.eInfoDesktop & EInfo.Image ) != EInfo.None ){
+                if( ( this.eInfoDesktop & EInfo.Image ) != 0 ){
                     Param.oInfoTransp = this.btInfoColor.BackColor;
                 }
             }
@@ -353,7 +353,7 @@ namespace RecycleBinC
                 Param.iDesktopPosX = ( int )this.nudInfoPosX.Value;
                 Param.iDesktopPosY = ( int )this.nudInfoPosY.Value;
             }
-            else if( Param.eInfoPos == InfoPos.Screen ){
+            else if( Param.eInfoPos == InfoPos.Fixed ){
                 Param.iInfoPosX = ( int )this.nudInfoPosX.Value;
                 Param.iInfoPosY = ( int )this.nudInfoPosY.Value;
             }
@@ -511,7 +511,7 @@ namespace RecycleBinC
             oUfRecyBin.UpdateUfInfoView(false);
 
             Form oForm = oUfInfo.oInfoForm;
-            bool bRecycleOpenDesktop = ( this.eInfoDesktop & EInfo.Desktop ) != EInfo.None;
+            bool bRecycleOpenDesktop = ( this.eInfoDesktop & EInfo.Desktop ) != 0;
             // Desktop mode counts as a fresh start only when the info window was not already kept
             // open. bInfoKeep is set afterwards so that later applies do not restart it.
             bool bStartDesktop = bRecycleOpenDesktop && !Param.bInfoKeep;	// 起動開始
@@ -602,7 +602,7 @@ namespace RecycleBinC
         /// <param name="sDrives">もろもろ除去される</param>
         /// <returns></returns>
         internal string sTestDriveSpecAndNormalize(DriveMode eMode, ref string sDrives) {
-            if (eMode == DriveMode.Disable)
+            if (eMode == DriveMode.DriveAll)
                 return null;	//	無効指定
 
             // Full-width characters are converted to half-width and then upper-cased, so "ｃ" and
@@ -680,12 +680,12 @@ namespace RecycleBinC
             }
 
             // The second half of the list maps back onto the same SizeFmt values as the first
-            // half. The digit count is disabled for SizeFmt.M.
+            // half. The digit count is disabled for SizeFmt.Byte.
             int iLen = ( int )Enum.GetValues( typeof( SizeFmt ) ).Length;
-            if( iSel > iLen ){
+            if( iSel >= iLen ){
                 iSel -= iLen;
             }
-            bool bEnable = iSel != ( int )SizeFmt.M;
+            bool bEnable = iSel != ( int )SizeFmt.Byte;
 
             this.laSizeDigit.Enabled = bEnable;
             this.cmSizeDigit.Enabled = bEnable;
@@ -705,8 +705,8 @@ namespace RecycleBinC
             switch (eSel) {
                 case DateFmt.Ago:
                 case DateFmt.AgoAndAgoMinute:
-                case DateFmt.DateTimeAgoHourDay:
-                case DateFmt.DateTimeAgoMinuteHour:
+                case DateFmt.AgoAndAbs:
+                case DateFmt.AbsAndAgo:
                     bEnable = true;
                     break;
             }

@@ -189,8 +189,8 @@ namespace RecycleBinC {
             if (bEnabled) {
                 iIndex--;
                 int iFmtCount = System.Enum.GetValues(typeof(SizeFmt)).Length;
-                if (iIndex > iFmtCount) iIndex -= iFmtCount;
-                bEnabled = (iIndex != (int)SizeFmt.K);
+                if (iIndex >= iFmtCount) iIndex -= iFmtCount;
+                bEnabled = (iIndex != (int)SizeFmt.Byte);
             }
             laSpaceDigit.Enabled = bEnabled;
             cmSpaceDigit.Enabled = bEnabled;
@@ -304,10 +304,10 @@ namespace RecycleBinC {
 
             ResIcon eIcon = (ResIcon)iItem;
             string sTooltip;
-            if (eIcon < ResIcon.CmArw) {     // 0 ～ 7
+            if (eIcon < ResIcon.ExtA) {     // 0 ～ 7
                 sTooltip = ufRecycleBinC.saResIconColor[iItem];
             } else {        // 外部 8 ～ 23
-                int iIndex = (int)(eIcon - (int)ResIcon.CmArw);     // 0 ～ 15
+                int iIndex = (int)(eIcon - (int)ResIcon.ExtA);     // 0 ～ 15
                 sTooltip = string.Format("{0}\r\nアイコン番号 {1}",
                     Param.saIconExt[iIndex], Param.iaIconIdxExt[iIndex]);
             }
@@ -322,7 +322,7 @@ namespace RecycleBinC {
             IconNum eNum = (IconNum)iIndex;
 
             // 関連コントロールの有効無効
-            bool bEnabled = eNum != IconNum.Non;
+            bool bEnabled = eNum != IconNum.None;
             foreach (System.Windows.Forms.Control oCont in oaIconNum)
                 oCont.Enabled = bEnabled;
 
@@ -352,7 +352,7 @@ namespace RecycleBinC {
 
         private void ShowIconNumRemainMessage(IconNum eNum, IconNum eCur) {
             // 対象の最初のごみ箱の値を表示する場合には注意
-            if (eNum == eCur || eNum < IconNum.Drv) return;
+            if (eNum == eCur || eNum < IconNum.SizePer) return;
             if ((int)eNum > 15 && (int)eNum < 22) return;
 
             // 表示しない期間
@@ -581,10 +581,10 @@ namespace RecycleBinC {
             if (bChange == null)
                 bSwitch = Param.bInfoSwitch;
             else if ((bool)bChange)
-                bSwitch = (string)cmInfoClick.Items[(int)EClick.KeepOpen] != csSwitch;
+                bSwitch = (string)cmInfoClick.Items[(int)EClick.Inform] != csSwitch;
             if (bSwitch != null)
-                cmInfoClick.Items[(int)EClick.KeepOpen] = sCmInfoClick((bool)bSwitch);
-            return (bSwitch == null) ? (string)cmInfoClick.Items[(int)EClick.KeepOpen] == csSwitch : (bool)bSwitch;
+                cmInfoClick.Items[(int)EClick.Inform] = sCmInfoClick((bool)bSwitch);
+            return (bSwitch == null) ? (string)cmInfoClick.Items[(int)EClick.Inform] == csSwitch : (bool)bSwitch;
         }
         private string sCmInfoClick(bool bSwitch) {
             return (!bSwitch) ? " 表示を開いたままにする" : " 開いたままを切り替える";
@@ -592,7 +592,7 @@ namespace RecycleBinC {
 
         private void laInfoClick_DoubleClick(object sender, System.EventArgs e) {
             // 「操作」の「開く」動作
-            if (cmInfoClick.SelectedIndex != (int)EClick.KeepOpen) return;
+            if (cmInfoClick.SelectedIndex != (int)EClick.Inform) return;
 
             // 開いたままを切り替える、を自動で有効、無効する
             bSetCmInfoClickKeepOpen(true);
@@ -633,16 +633,16 @@ namespace RecycleBinC {
             // 壁紙があることが判っている状態の時だけ設定
             if (eInfoDesktop_ == EInfo.Undefined) return;
 
-            eInfoDesktop = !cxInfoBottomMost.Checked ? eInfoDesktop & ~EInfo.TopMost :
-                eInfoDesktop | EInfo.TopMost;
+            eInfoDesktop = !cxInfoBottomMost.Checked ? eInfoDesktop & ~EInfo.BottomMost :
+                eInfoDesktop | EInfo.BottomMost;
         }
         private void cxInfoTopMost_CheckedChanged(object sender, System.EventArgs e) {
             // 常に最前面
             // 壁紙があることが判っている状態の時だけ設定
             if (eInfoDesktop_ == EInfo.Undefined) return;
 
-            eInfoDesktop = !cxInfoTopMost.Checked ? eInfoDesktop & ~EInfo.Foreground :
-                eInfoDesktop | EInfo.Foreground;
+            eInfoDesktop = !cxInfoTopMost.Checked ? eInfoDesktop & ~EInfo.TopMost :
+                eInfoDesktop | EInfo.TopMost;
         }
 
         private void ufSettings_VisibleChanged(object sender, System.EventArgs e) {

@@ -185,7 +185,7 @@ namespace RecycleBinC {
 					GetInfoColorIndex(eInfoDesktop_, out iFg, out iBg);
 					if (iFg >= 0) {oaColor[iFg] = btInfoColor.ForeColor;}
 					if (iBg >= 0) {oaColor[iBg] = btInfoColor.BackColor;}
-					btIconColor.Tag = oaColor;
+					btInfoColor.Tag = oaColor;
 				}
 				int i, j;
 				GetInfoColorIndex(value, out i, out j);
