@@ -252,7 +252,7 @@ typedef struct {
 /* Moves one file or folder into its drive's bin and writes its record. */
 static int recycle(const char *path)
 {
-	char full[PATH_MAX], bin[PATH_MAX], item[PATH_MAX], rec[PATH_MAX], id[8];
+	char full[PATH_MAX], bin[PATH_MAX], item[PATH_MAX + 32], rec[PATH_MAX + 32], id[8];
 	struct stat st;
 	if (!realpath(path, full) || lstat(full, &st) != 0) return ERROR_FILE_NOT_FOUND;
 	snprintf(bin, sizeof bin, "/%s", BIN_NAME);
@@ -923,13 +923,14 @@ uint32_t NtQuerySystemInformation(int cls, void *buf, int len, int *ret)
 
 /*
  * Waits for a change of a registry key. Mono's registry has no native key handles (the handle
- * here is 0), and nothing would signal a change, so a synchronous wait never returns.
+ * here is 0) and nothing signals a change, so a synchronous wait lasts until a signal interrupts
+ * it (as Mono's does to end the thread), and then counts as a change.
  */
 int RegNotifyChangeKeyValue(HANDLE key, BOOL subtree, DWORD filter, HANDLE event, BOOL async)
 {
 	(void)key; (void)subtree; (void)filter; (void)event;
-	if (async) return 0;
-	for (;;) pause();
+	if (!async) pause();
+	return 0;
 }
 
 typedef int (*DEVICE_NOTIFY_CALLBACK_ROUTINE)(void *context, int type, void *setting);

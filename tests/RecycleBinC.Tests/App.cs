@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Library;
+using Xunit;
+
+namespace RecycleBinC.Tests
+{
+	/// <summary>
+	/// The program, started once in the test process the way its Main starts it, on a UI thread of its
+	/// own; the user's answers to its message boxes; and the program run in a process of its own
+	/// (this assembly as its host, see Host).
+	/// </summary>
+	internal static class App
+	{
+		private static Thread ui;
+		private static readonly Queue<DialogResult> answers = new Queue<DialogResult>();
+		private static readonly HashSet<MsgBoxA> seen = new HashSet<MsgBoxA>();
+		/// <summary>The texts of the message boxes shown, in order.</summary>
+		internal static readonly List<string> Messages = new List<string>();
+
+		internal static ufRecycleBinC Form { get { return ufRecycleBinC.oUfRecycleBinC; } }
+
+		internal static void Start()
+		{
+			if (ui != null) return;
+			var ready = new ManualResetEventSlim();
+			ui = new Thread(() => {
+				InstallAnswerer(() => { if (Form != null && Form.IsHandleCreated) ready.Set(); });
+				RunMain(new[] { "-reset" });
+				ready.Set();
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.IsBackground = true;
+			ui.Start();
+			Assert.True(ready.Wait(TimeSpan.FromSeconds(60)), "the program did not start");
+			Assert.NotNull(Form);
+		}
+
+		internal static int RunMain(string[] args)
+		{
+			return (int)typeof(RecycleBinC).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });
+		}
+
+		/// <summary>Every 50 ms on this thread (also inside modal loops): answers new message boxes.</summary>
+		internal static void InstallAnswerer(Action onTick)
+		{
+			var timer = new System.Windows.Forms.Timer { Interval = 50 };
+			timer.Tick += (s, e) => {
+				foreach (var box in MsgBoxA.MBloMsgBox.ToArray()) {
+					if (!box.Visible || seen.Contains(box)) continue;
+					seen.Add(box);
+					lock (Messages) Messages.Add(box.MBMsg);
+					DialogResult answer;
+					lock (answers) answer = answers.Count > 0 ? answers.Dequeue() : DialogResult.Cancel;
+					box.DialogResult = answer;
+				}
+				onTick?.Invoke();
+			};
+			timer.Start();
+		}
+
+		/// <summary>The answers to the next message boxes (Cancel when none is left).</summary>
+		internal static void Answer(params DialogResult[] results)
+		{
+			lock (answers) {
+				answers.Clear();
+				foreach (var r in results) answers.Enqueue(r);
+			}
+			lock (Messages) Messages.Clear();
+		}
+
+		internal static string LastMessage
+		{
+			get { lock (Messages) return Messages.LastOrDefault(); }
+		}
+
+		internal static void Do(Action action)
+		{
+			Form.Invoke(action);
+		}
+
+		internal static T Get<T>(Func<T> func)
+		{
+			return (T)Form.Invoke(func);
+		}
+
+		internal static void WaitFor(Func<bool> condition, int seconds = 20)
+		{
+			var end = DateTime.Now.AddSeconds(seconds);
+			while (!Get(condition)) {
+				Assert.True(DateTime.Now < end, "timed out waiting");
+				Thread.Sleep(50);
+			}
+		}
+
+		internal static T Field<T>(object target, string name)
+		{
+			var type = target as Type ?? target.GetType();
+			var f = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			return (T)f.GetValue(target is Type ? null : target);
+		}
+
+		internal static object Call(object target, string name, params object[] args)
+		{
+			var type = target as Type ?? target.GetType();
+			var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+				.First(x => x.Name == name && x.GetParameters().Length == args.Length);
+			try {
+				return m.Invoke(target is Type ? null : target, args);
+			} catch (TargetInvocationException e) {
+				throw e.InnerException;
+			}
+		}
+
+		/// <summary>
+		/// Runs the program in a process of its own with these options; host steps: "end" (終了 once it
+		/// has started), "restart" (再起動), "none" (it ends by itself). Returns the exit code and the
+		/// host's log: the message boxes it showed and what the steps wrote.
+		/// </summary>
+		internal static int RunProcess(string step, string answers, out string log, params string[] args)
+		{
+			string dir = Path.GetDirectoryName(typeof(App).Assembly.Location);
+			string logFile = Path.Combine(Path.GetTempPath(), "rbc-host-" + Guid.NewGuid().ToString("N") + ".log");
+			var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "RecycleBinC.Tests.exe") + "\" " + string.Join(" ", args)) {
+				UseShellExecute = false,
+			};
+			psi.EnvironmentVariables["RBC_HOST_LOG"] = logFile;
+			psi.EnvironmentVariables["RBC_HOST_STEP"] = step;
+			psi.EnvironmentVariables["RBC_HOST_ANSWERS"] = answers;
+			using (var p = Process.Start(psi)) {
+				Assert.True(p.WaitForExit(90000), "the program did not end");
+				log = File.Exists(logFile) ? File.ReadAllText(logFile) : "";
+				return p.ExitCode;
+			}
+		}
+	}
+
+	[CollectionDefinition("App")]
+	public class AppCollection : ICollectionFixture<AppFixture> { }
+
+	public class AppFixture
+	{
+		public AppFixture() { App.Start(); }
+	}
+}
