@@ -3,7 +3,7 @@
 # (stubs/path first on PATH, Mono's registry seeded in a fresh HOME). Ends with "N passed, N failed".
 set -e
 cd "$(dirname "$0")/.."
-dotnet build -c Release -nologo -v q tests/RecycleBinC.Tests/RecycleBinC.Tests.csproj
+dotnet build -c Release -nologo -v q -clp:ErrorsOnly tests/RecycleBinC.Tests/RecycleBinC.Tests.csproj
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out="$PWD/tests/RecycleBinC.Tests/bin/Release/net48"
 export HOME="$(mktemp -d)"

@@ -327,8 +327,7 @@ namespace RecycleBinC
 		private void tmHide_Tick(object sender, EventArgs e)
 		{
 			mTmHideUfInfo.WaitOne();
-			if (Param.bInfoKeep || oInfoForm.Bounds.Contains(Cursor.Position)
-				|| ufRecycleBinC.oUfRecycleBinC.ctMenuStrip.Visible) {
+			if (Param.bInfoKeep || ufRecycleBinC.oUfRecycleBinC.ctMenuStrip.Visible) {
 				StopHideTimer();
 			} else if (!bFading) {
 				bFading = true;

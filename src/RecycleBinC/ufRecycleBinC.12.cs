@@ -624,7 +624,7 @@ namespace RecycleBinC
                     }
                 }
             }
-            niIcon.Text = s;
+            niIcon.Text = s ?? "";
         }
 
         /// <summary>

@@ -1,0 +1,56 @@
+using System;
+using Xunit;
+
+namespace RecycleBinC.Tests
+{
+	[Collection("App")]
+	public class MonitorTests
+	{
+		private static DateTime Minute(DateTime t) { return new DateTime(t.Year, t.Month, t.Day, t.Hour, t.Minute, 0); }
+
+		[Fact]
+		public void QueryCountsItemsSizeAndDeletionDates()
+		{
+			Bin.Clear();
+			var now = DateTime.Now;
+			Bin.Add("/tmp/rbc-test/a.txt", 100, now.AddDays(-3));
+			Bin.Add("/tmp/rbc-test/b.txt", 2000, now.AddMinutes(-5));
+			App.Do(() => App.Form.QueryAndSetNotify());
+			var all = App.Field<RecycleBinInfo>(App.Form, "oBinAll");
+			Assert.Equal(2UL, all.Info.uItems);
+			Assert.Equal(2100UL, all.Info.uSize);
+			Assert.Equal(Minute(now.AddDays(-3)), all.DateMin);
+			Assert.Equal(Minute(now.AddMinutes(-5)), all.DateMax);
+		}
+
+		[Fact]
+		public void InfoWindowShowsTheBinAndHidesAfterItsTime()
+		{
+			Bin.Clear();
+			Bin.Add("/tmp/rbc-test/a.txt", 100, DateTime.Now.AddHours(-2));
+			// At a fixed place away from the mouse, so that nothing keeps it shown.
+			Param.eInfoPos = InfoPos.Fixed;
+			Param.iInfoPosX = Param.iInfoPosY = 400;
+			App.Do(() => App.Form.ShowInfoResetHideTimer());
+			Param.eInfoPos = InfoPos.TopLeft;
+			Assert.True(App.Get(() => ufRecycleBinC.oUfInfo.Visible));
+			Assert.Equal(new System.Drawing.Point(400, 400), App.Get(() => ufRecycleBinC.oUfInfo.oInfoForm.Location));
+			string text = App.Field<string>(ufRecycleBinC.oUfInfo, "sInfo");
+			Assert.Contains("ごみ箱 《 全ドライブ 》", text);
+			Assert.Contains("1 項目", text);
+			Assert.Contains("2 時間", text);
+			App.WaitFor(() => !ufRecycleBinC.oUfInfo.Visible);
+		}
+
+		[Fact]
+		public void TrayIconShowsTheItemCount()
+		{
+			Bin.Clear();
+			Bin.Add("/tmp/rbc-test/a.txt", 100, DateTime.Now);
+			Bin.Add("/tmp/rbc-test/b.txt", 100, DateTime.Now);
+			Bin.Add("/tmp/rbc-test/c.txt", 100, DateTime.Now);
+			App.Do(() => { App.Form.QueryAndSetNotify(); App.Form.UpdateIcon(true); });
+			Assert.Equal("3", App.Field<string>(App.Form, "sIconNum"));
+		}
+	}
+}
