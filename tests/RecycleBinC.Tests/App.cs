@@ -42,6 +42,13 @@ namespace RecycleBinC.Tests
 			Assert.NotNull(Form);
 		}
 
+		internal static void End()
+		{
+			App.Answer();
+			Form.BeginInvoke((Action)(() => Call(Form, "ExitRestart", true, false)));
+			Assert.True(ui.Join(30000), "the program did not end");
+		}
+
 		internal static int RunMain(string[] args)
 		{
 			return (int)typeof(RecycleBinC).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });
@@ -144,8 +151,11 @@ namespace RecycleBinC.Tests
 	[CollectionDefinition("App")]
 	public class AppCollection : ICollectionFixture<AppFixture> { }
 
-	public class AppFixture
+	public class AppFixture : IDisposable
 	{
 		public AppFixture() { App.Start(); }
+
+		/// <summary>The program ends as the user ends it (終了).</summary>
+		public void Dispose() { App.End(); }
 	}
 }
