@@ -720,6 +720,65 @@ BOOL SystemParametersInfo(unsigned int action, unsigned int param, void *pv, uns
 
 #define SCREEN_DC ((HANDLE)1)
 
+/*
+ * Without a compositor, X draws a window whose _NET_WM_WINDOW_OPACITY is 0 as if it were opaque;
+ * Windows does not show it. For a capture such windows are taken off the screen by an empty shape
+ * (the X Shape extension), and their own shapes are put back afterwards.
+ */
+typedef struct { Window w; XRectangle *rects; int n, shaped; } SAVED_SHAPE;
+
+static int shape_transparent(Display *d, SAVED_SHAPE **saved)
+{
+	static int (*combine_rects)(Display *, Window, int, int, int, XRectangle *, int, int, int);
+	static int (*combine_mask)(Display *, Window, int, int, int, Pixmap, int);
+	static Status (*extents)(Display *, Window, Bool *, int *, int *, unsigned int *, unsigned int *,
+		Bool *, int *, int *, unsigned int *, unsigned int *);
+	static XRectangle *(*get_rects)(Display *, Window, int, int *, int *);
+	if (!combine_rects) {
+		void *lib = dlopen("libXext.so.6", RTLD_NOW);
+		if (!lib) return 0;
+		combine_rects = dlsym(lib, "XShapeCombineRectangles");
+		combine_mask = dlsym(lib, "XShapeCombineMask");
+		extents = dlsym(lib, "XShapeQueryExtents");
+		get_rects = dlsym(lib, "XShapeGetRectangles");
+	}
+	if (*saved) {  /* put the shapes back */
+		int n = 0;
+		for (SAVED_SHAPE *s = *saved; s->w; s++, n++) {
+			if (s->shaped) combine_rects(d, s->w, 0 /* ShapeBounding */, 0, 0, s->rects, s->n, 0 /* ShapeSet */, 0);
+			else combine_mask(d, s->w, 0, 0, 0, None, 0);
+			if (s->rects) XFree(s->rects);
+		}
+		free(*saved);
+		*saved = NULL;
+		return n;
+	}
+	Window root, parent, *kids = NULL;
+	unsigned int n = 0, count = 0;
+	XQueryTree(d, DefaultRootWindow(d), &root, &parent, &kids, &n);
+	*saved = calloc(n + 1, sizeof(SAVED_SHAPE));
+	for (unsigned int i = 0; i < n; i++) {
+		unsigned long m;
+		XWindowAttributes a;
+		long *op = (long *)get_prop(kids[i], "_NET_WM_WINDOW_OPACITY", XA_CARDINAL, &m);
+		int transparent = op && m == 1 && op[0] == 0;
+		if (op) XFree(op);
+		if (!transparent || !XGetWindowAttributes(d, kids[i], &a) || a.map_state != IsViewable) continue;
+		SAVED_SHAPE *s = &(*saved)[count++];
+		Bool bshaped, cshaped;
+		int x, y;
+		unsigned int w, h;
+		s->w = kids[i];
+		extents(d, s->w, &bshaped, &x, &y, &w, &h, &cshaped, &x, &y, &w, &h);
+		s->shaped = bshaped;
+		if (bshaped) { int order; s->rects = get_rects(d, s->w, 0, &s->n, &order); }
+		combine_rects(d, s->w, 0, 0, 0, NULL, 0, 0, 0);
+	}
+	if (kids) XFree(kids);
+	XSync(d, False);
+	return count;
+}
+
 HANDLE GetDC(HANDLE hwnd) { return hwnd ? hwnd : SCREEN_DC; }
 int ReleaseDC(HANDLE hwnd, HANDLE hdc) { (void)hwnd; (void)hdc; return 1; }
 
@@ -733,12 +792,15 @@ BOOL BitBlt(HANDLE hdc, int x, int y, int w, int h, HANDLE src, int sx, int sy, 
 	static int (*create)(int, int, int, int, void *, void **);
 	static int (*draw)(void *, void *, int, int, int, int);
 	static int (*dispose)(void *);
+	static int (*getdc)(void *, void **), (*releasedc)(void *, void *);
 	if (!create) {
 		void *lib = dlopen("libgdiplus.so.0", RTLD_NOW);
 		if (!lib) { errno = ERROR_INVALID_HANDLE; return 0; }
 		create = dlsym(lib, "GdipCreateBitmapFromScan0");
 		draw = dlsym(lib, "GdipDrawImageRectI");
 		dispose = dlsym(lib, "GdipDisposeImage");
+		getdc = dlsym(lib, "GdipGetDC");
+		releasedc = dlsym(lib, "GdipReleaseDC");
 	}
 	if (w <= 0 || h <= 0) return 1;
 	xlock();
@@ -752,7 +814,10 @@ BOOL BitBlt(HANDLE hdc, int x, int y, int w, int h, HANDLE src, int sx, int sy, 
 		/* Only the part on the screen can be read; the rest stays black. */
 		int x0 = sx < 0 ? 0 : sx, y0 = sy < 0 ? 0 : sy;
 		int x1 = sx + w > a.width ? a.width : sx + w, y1 = sy + h > a.height ? a.height : sy + h;
+		SAVED_SHAPE *saved = NULL;
+		shape_transparent(d, &saved);
 		if (x1 > x0 && y1 > y0) img = XGetImage(d, root, x0, y0, x1 - x0, y1 - y0, AllPlanes, ZPixmap);
+		shape_transparent(d, &saved);
 		if (img) {
 			for (int j = 0; j < img->height; j++)
 				for (int i = 0; i < img->width; i++)
@@ -764,7 +829,11 @@ BOOL BitBlt(HANDLE hdc, int x, int y, int w, int h, HANDLE src, int sx, int sy, 
 	void *bmp = NULL;
 	BOOL ok = d && create(w, h, w * 4, 0x0026200A /* PixelFormat32bppARGB */, pix, &bmp) == 0;
 	if (ok) {
+		/* GDI+ draws nothing on a Graphics whose DC is out, so it is taken back for the drawing. */
+		void *dc;
+		releasedc(hdc, hdc);
 		ok = draw(hdc, bmp, x, y, w, h) == 0;
+		getdc(hdc, &dc);
 		dispose(bmp);
 	}
 	free(pix);

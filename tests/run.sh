@@ -16,7 +16,7 @@ log="$HOME/xunit.log"
 # The assembly path starts with "//": RecycleBinC reads the command line of its process, and stops
 # at an argument that starts with "//".
 set +e
-xvfb-run -a -s "-screen 0 1280x1024x24" sh -c 'display -window root "$HOME/.local/share/RecycleBinC/wallpaper.png" 2> /dev/null; mono "$0" "/$1/RecycleBinC.Tests.exe" -noshadow -parallel none' "$runner" "$out" 2>&1 | tee "$log"
+xvfb-run -a -s "-screen 0 1280x1024x24" sh -c 'display -window root "$HOME/.local/share/RecycleBinC/wallpaper.png" 2> /dev/null; mono "$0" "/$1/RecycleBinC.Tests.exe" -noshadow -parallel none $RBC_XUNIT_ARGS' "$runner" "$out" 2>&1 | tee "$log"
 set -e
 total=$(sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\), Skipped: \([0-9]*\).*/\1 \2 \3 \4/p' "$log" | tail -1)
 [ -n "$total" ] || { echo "0 passed, 1 failed"; exit 1; }
