@@ -11,7 +11,13 @@ sh "$stubs/seed-registry.sh"
 mkdir -p '/$RECYCLE.BIN'
 dotnet build -c Release -nologo -v q "$stubs/../src/RecycleBinC/RecycleBinC.csproj" > /dev/null
 exe="$stubs/../src/RecycleBinC/bin/Release/net48/RecycleBinC.exe"
-run='display -window root "$HOME/.local/share/RecycleBinC/wallpaper.png" 2> /dev/null || true; exec mono "$0" "$@"'
+# Mono's X11 driver paints the screen's background over when it starts, so the wallpaper is shown
+# once the free icon window is there, and its file is touched as when a wallpaper changes.
+run='wp="$HOME/.local/share/RecycleBinC/wallpaper.png"
+( for i in 1 2 3 4 5 6 7 8 9 10 11 12 13 14 15 16 17 18 19 20; do
+	sleep 1; xwininfo -root -tree 2> /dev/null | grep -q "\"FreeIcon" && break
+done; display -window root "$wp" 2> /dev/null; touch "$wp" ) &
+exec mono "$0" "$@"'
 if [ -n "$DISPLAY" ]; then
 	exec sh -c "$run" "$exe" "$@"
 fi
