@@ -21,6 +21,8 @@ namespace RecycleBinC.Tests
 		private static Thread ui;
 		private static readonly Queue<DialogResult> answers = new Queue<DialogResult>();
 		private static readonly HashSet<MsgBoxA> seen = new HashSet<MsgBoxA>();
+		private static Func<Form, bool> formHandler;
+		private static Action<MsgBoxA> boxHandler;
 		/// <summary>The texts of the message boxes shown, in order.</summary>
 		internal static readonly List<string> Messages = new List<string>();
 
@@ -63,9 +65,26 @@ namespace RecycleBinC.Tests
 					if (!box.Visible || seen.Contains(box)) continue;
 					seen.Add(box);
 					lock (Messages) Messages.Add(box.MBMsg);
+					if (boxHandler != null) {
+						var handler = boxHandler;
+						boxHandler = null;
+						handler(box);
+						continue;
+					}
 					DialogResult answer;
 					lock (answers) answer = answers.Count > 0 ? answers.Dequeue() : DialogResult.Cancel;
 					box.DialogResult = answer;
+				}
+				if (formHandler != null) {
+					foreach (Form f in Application.OpenForms) {
+						bool done = true;
+						try {
+							done = f.Visible && !(f is MsgBoxA) && formHandler(f);
+						} catch (Exception x) {
+							lock (Messages) Messages.Add("handler failed: " + x);
+						}
+						if (done) { formHandler = null; break; }
+					}
 				}
 				onTick?.Invoke();
 			};
@@ -81,6 +100,12 @@ namespace RecycleBinC.Tests
 			}
 			lock (Messages) Messages.Clear();
 		}
+
+		/// <summary>What the user does in the next dialog form for which the handler returns true.</summary>
+		internal static void OnForm(Func<Form, bool> handler) { formHandler = handler; }
+
+		/// <summary>What the user does in the next message box (instead of an answer).</summary>
+		internal static void OnBox(Action<MsgBoxA> handler) { boxHandler = handler; }
 
 		internal static string LastMessage
 		{
@@ -109,7 +134,9 @@ namespace RecycleBinC.Tests
 		internal static T Field<T>(object target, string name)
 		{
 			var type = target as Type ?? target.GetType();
-			var f = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			FieldInfo f = null;
+			for (var t = type; f == null; t = t.BaseType)
+				f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
 			return (T)f.GetValue(target is Type ? null : target);
 		}
 
