@@ -379,7 +379,7 @@ internal static class Param {
 		if( !bGetVal<int>( csGeneral, csQueryDelay, ref iQueryDelay, out sError ) ) return false;
 		// Unlike most keys this range test also runs on the default, so a default outside
 		// 10..60000 would make every load fail.
-		if( iQueryDelay < 10 || iQueryDelay > 60000 ) return false;
+		if( iQueryDelay < 10 || iQueryDelay > 60000 ) { sError = sIniError( csGeneral, csQueryDelay, iQueryDelay.ToString() ); return false; }
 		// The key is looked up first so an absent value leaves the default and a present one is
 		// parsed again through bGetVal, which supplies the error text.
 		if( bGetValStr( csGeneral, csMouseMoveDelay, ref sVal ) ) {

@@ -153,25 +153,29 @@ namespace RecycleBinC.Tests
 		}
 
 		/// <summary>
-		/// Runs the program in a process of its own with these options; host steps: "end" (終了 once it
-		/// has started), "restart" (再起動), "none" (it ends by itself). Returns the exit code and the
-		/// host's log: the message boxes it showed and what the steps wrote.
+		/// Runs the program in a process of its own with these options and the host's step (see Host).
+		/// Returns the exit code and the host's log: the message boxes it showed and what it wrote.
 		/// </summary>
 		internal static int RunProcess(string step, string answers, out string log, params string[] args)
 		{
-			string dir = Path.GetDirectoryName(typeof(App).Assembly.Location);
 			string logFile = Path.Combine(Path.GetTempPath(), "rbc-host-" + Guid.NewGuid().ToString("N") + ".log");
+			using (var p = StartProcess(step, answers, logFile, args)) {
+				Assert.True(p.WaitForExit(90000), "the program did not end");
+				log = File.Exists(logFile) ? File.ReadAllText(logFile) : "";
+				return p.ExitCode;
+			}
+		}
+
+		internal static Process StartProcess(string step, string answers, string logFile, params string[] args)
+		{
+			string dir = Path.GetDirectoryName(typeof(App).Assembly.Location);
 			var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "RecycleBinC.Tests.exe") + "\" " + string.Join(" ", args)) {
 				UseShellExecute = false,
 			};
 			psi.EnvironmentVariables["RBC_HOST_LOG"] = logFile;
 			psi.EnvironmentVariables["RBC_HOST_STEP"] = step;
 			psi.EnvironmentVariables["RBC_HOST_ANSWERS"] = answers;
-			using (var p = Process.Start(psi)) {
-				Assert.True(p.WaitForExit(90000), "the program did not end");
-				log = File.Exists(logFile) ? File.ReadAllText(logFile) : "";
-				return p.ExitCode;
-			}
+			return Process.Start(psi);
 		}
 	}
 

@@ -8,7 +8,9 @@ namespace RecycleBinC.Tests
 	/// <summary>
 	/// This assembly run as an exe is the program's host for App.RunProcess: it runs RecycleBinC's
 	/// Main with its own command line (which Param.bReadArgument reads too), answers the message
-	/// boxes from RBC_HOST_ANSWERS, logs them to RBC_HOST_LOG and takes the step RBC_HOST_STEP.
+	/// boxes from RBC_HOST_ANSWERS, logs them to RBC_HOST_LOG and takes the step RBC_HOST_STEP once it
+	/// has started: end (終了), restart (再起動), help (the settings' help), customize (カスタマイズ), or
+	/// wait (ends after 8 s).
 	/// </summary>
 	public static class Host
 	{
@@ -30,7 +32,29 @@ namespace RecycleBinC.Tests
 				if (done || form == null || !form.IsHandleCreated) return;
 				done = true;
 				write("ini " + Param.sPathIni);
-				if (step == "end" || step == "restart") App.Call(form, "ExitRestart", true, step == "restart");
+				// A program that this one starts (再起動) ends once it has started.
+				Environment.SetEnvironmentVariable("RBC_HOST_STEP", "end");
+				// Taken from the message loop, so that this timer answers the step's message boxes.
+				form.BeginInvoke((Action)(() => {
+				switch (step) {
+				case "end":
+				case "restart":
+					App.Call(form, "ExitRestart", true, step == "restart");
+					break;
+				case "help":
+					write("help " + RecycleBinC.bShowHelpSettings());
+					App.Call(form, "ExitRestart", false, false);
+					break;
+				case "customize":
+					ufRecycleBinC.oUfSettings.Customize();
+					break;
+				case "wait":
+					var timer = new Timer { Interval = 8000 };
+					timer.Tick += (s, e) => App.Call(form, "ExitRestart", false, false);
+					timer.Start();
+					break;
+				}
+				}));
 			});
 			int code = App.RunMain(args);
 			foreach (var m in App.Messages.ToArray()) write("message " + m.Replace("\n", "\\n").Replace("\r", ""));
