@@ -58,6 +58,9 @@ namespace RecycleBinC.Tests
 		public void TransparentColourIsTakenFromTheScreenUnderTheIcon()
 		{
 			Assert.NotNull(Wallpaper);
+			// The screen's background shows the wallpaper (Mono paints it over when it starts).
+			using (var display = Process.Start(new ProcessStartInfo("display", "-window root \"" + Wallpaper + "\"") { UseShellExecute = false }))
+				display.WaitForExit();
 			App.Do(() => {
 				Param.bFreeIcon = true;
 				oFreeIcon.Size = new Size(32, 32);
