@@ -129,6 +129,15 @@ namespace RecycleBinC.Tests
 			Assert.True(AboutC.Visible);
 			Assert.Contains("Version: 2.12.0.0, Configuration: Release", App.Get(() => AboutC.About.laFixed.Text));
 			Assert.Contains("Process ID: ", App.Get(() => AboutC.About.laVar.Text));
+			// Its menu: periodic update on and off.
+			int interval = AboutC.Interval;
+			App.Do(() => {
+				var menu = AboutC.About.ContextMenuStrip;
+				var periodic = menu.Items.OfType<ToolStripItem>().First(i => i.Text.StartsWith("周期的に値更新"));
+				App.Call(menu, "OnItemClicked", new ToolStripItemClickedEventArgs(periodic));
+			});
+			Assert.Equal(-interval, AboutC.Interval);
+			AboutC.Interval = interval;
 			App.Do(() => AboutC.About.Close());
 			Assert.False(AboutC.Visible);
 		}

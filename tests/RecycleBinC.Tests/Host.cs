@@ -9,7 +9,7 @@ namespace RecycleBinC.Tests
 	/// This assembly run as an exe is the program's host for App.RunProcess: it runs RecycleBinC's
 	/// Main with its own command line (which Param.bReadArgument reads too), answers the message
 	/// boxes from RBC_HOST_ANSWERS, logs them to RBC_HOST_LOG and takes the step RBC_HOST_STEP once it
-	/// has started: end (終了), restart (再起動), help (the settings' help), customize (カスタマイズ), or
+	/// has started: end (終了), restart (再起動), help (the settings' help), customize (カスタマイズ), reset (リセット), or
 	/// wait (ends after 8 s).
 	/// </summary>
 	public static class Host
@@ -47,6 +47,9 @@ namespace RecycleBinC.Tests
 					break;
 				case "customize":
 					ufRecycleBinC.oUfSettings.Customize();
+					break;
+				case "reset":
+					App.Call(ufRecycleBinC.oUfSettings, "btReset_Click", null, EventArgs.Empty);
 					break;
 				case "wait":
 					var timer = new Timer { Interval = 8000 };

@@ -127,6 +127,23 @@ namespace RecycleBinC.Tests
 		}
 
 		[Fact]
+		public void ClearNewAndUndeleteOldTakeTheOtherSide()
+		{
+			string dir = Bin.Folder("sides");
+			Bin.Clear();
+			Bin.Add(dir + "/old.txt", 10, DateTime.Now.AddDays(-3));
+			Bin.Add(dir + "/new.txt", 10, DateTime.Now.AddMinutes(-30));
+			Click("新しい削除を消す", "1 時間未満");
+			Assert.Equal(new[] { dir + "/old.txt" }, Bin.Originals);
+			ufRecycleBinC.bMenuAll = true;
+			App.Answer(DialogResult.OK);
+			Click("古い削除を戻す", "2 日間以上前");
+			ufRecycleBinC.bMenuAll = false;
+			Assert.Equal(0, Bin.Count);
+			Assert.True(File.Exists(dir + "/old.txt"));
+		}
+
+		[Fact]
 		public void UndeleteLastAsksForTheNewestAndRestoresIt()
 		{
 			string dir = Bin.Folder("last");

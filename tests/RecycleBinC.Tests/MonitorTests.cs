@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Windows.Forms;
 using Xunit;
 
 namespace RecycleBinC.Tests
@@ -40,6 +42,62 @@ namespace RecycleBinC.Tests
 			Assert.Contains("1 項目", text);
 			Assert.Contains("2 時間", text);
 			App.WaitFor(() => !ufRecycleBinC.oUfInfo.Visible);
+		}
+
+		[Fact]
+		public void InfoWindowOnTheDesktopStaysWhereItIsPut()
+		{
+			var info = ufRecycleBinC.oUfInfo;
+			var desktop = Param.eInfoDesktop;
+			try {
+				// As the settings' OK sets the desktop mode.
+				App.Do(() => { info.Hide(); Param.eInfoDesktop = EInfo.Desktop | EInfo.BottomMost; info.SetFormAndTitleBar(); });
+				App.Do(() => App.Form.ShowInfoResetHideTimer());
+				Assert.True(Param.bInfoKeep);
+				Assert.Same(info.oNoShadowForm, info.oInfoForm);
+				// 7 pixels from the right and bottom of the working area.
+				var screen = Screen.PrimaryScreen.WorkingArea;
+				Assert.Equal(new Point(screen.Right - 7 - info.oInfoForm.Width, screen.Bottom - 7 - info.oInfoForm.Height),
+					App.Get(() => info.oInfoForm.Location));
+				System.Threading.Thread.Sleep(1000);
+				Assert.True(App.Get(() => info.Visible));
+			} finally {
+				App.Do(() => { info.Hide(); Param.bInfoKeep = false; Param.eInfoDesktop = desktop; info.SetFormAndTitleBar(); });
+			}
+		}
+
+		[Fact]
+		public void InfoWindowFollowsTheFontColoursAlignmentAndBorderSettings()
+		{
+			var info = ufRecycleBinC.oUfInfo;
+			App.Do(() => {
+				Param.bInfoKeep = true;
+				Param.eInfoBorder = CheckState.Checked;
+				Param.eAlignRight = CheckState.Checked;
+				Param.oInfoBgColor = Color.LightYellow;
+				info.SetFormAndTitleBar();
+				info.SetPbInfoBorder();
+				info.SetStringAlignment();
+				info.SetFormBackAndTranspColor(true);
+			});
+			try {
+				Assert.True(App.Get(() => info.bTitleBar));
+				Assert.Equal(Param.eInfoStyle, App.Get(() => info.FormBorderStyle));
+				Assert.Equal(BorderStyle.FixedSingle, App.Get(() => info.pbInfo.BorderStyle));
+				Assert.Equal(StringAlignment.Far, App.Field<StringFormat>(info, "oStrFormat").Alignment);
+				Assert.Equal(Color.LightYellow, App.Get(() => info.pbInfo.BackColor));
+			} finally {
+				App.Do(() => {
+				Param.bInfoKeep = false;
+				Param.eAlignRight = CheckState.Unchecked;
+				Param.oInfoBgColor = SystemColors.Control;
+				info.SetFormAndTitleBar();
+				info.SetPbInfoBorder();
+				info.SetStringAlignment();
+				info.SetFormBackAndTranspColor(true);
+				});
+			}
+			Assert.False(App.Get(() => info.bTitleBar));
 		}
 
 		[Fact]

@@ -130,6 +130,14 @@ namespace RecycleBinC.Tests
 		}
 
 		[Fact]
+		public void ResetRestartsFromTheDefaults()
+		{
+			string log = RunTwice("reset", "No", "-ini:reset");
+			Assert.Contains("message 全ての設定値をリセットして設定画面を開き直します。", log);
+			Assert.Contains("start -ini:reset.ini -reset\n", log.Replace("\"", ""));
+		}
+
+		[Fact]
 		public void CustomizeEditsTheIniAndRestarts()
 		{
 			string editor = Path.Combine(Path.GetTempPath(), "rbc-editor.sh");
