@@ -38,9 +38,9 @@ namespace RecycleBinC
             DriveMode eDriveMode = ( DriveMode )iDrive;
 
             string sDriveSpec = this.tbDrive.Text;
-            // In Disable mode the drive text is neither checked nor normalized, and line 171 then
-            // leaves Param.sDriveSpec unchanged. A disabled spec is therefore kept as it was, not
-            // cleared.
+            // In DriveAll mode (its drive box is disabled) the drive text is neither checked nor
+            // normalized, and Param.sDriveSpec is left unchanged below. A disabled spec is
+            // therefore kept as it was, not cleared.
             string sMsgDrive = (eDriveMode == DriveMode.DriveAll) ? null : sTestDriveSpecAndNormalize(eDriveMode, ref sDriveSpec);
             if( sMsgDrive != null ){
                 this.tcSettings.SelectedTab = tpGeneral;
