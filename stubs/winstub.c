@@ -992,13 +992,34 @@ uint32_t NtQuerySystemInformation(int cls, void *buf, int len, int *ret)
 
 /*
  * Waits for a change of a registry key. Mono's registry has no native key handles (the handle
- * here is 0) and nothing signals a change, so a synchronous wait lasts until a signal interrupts
- * it (as Mono's does to end the thread), and then counts as a change.
+ * here is 0) and nothing signals a change, so a synchronous wait lasts until Mono interrupts the
+ * thread (Thread.Abort, or the end of the program), through the interrupt hook of Mono's runtime.
  */
+static pthread_mutex_t g_regm = PTHREAD_MUTEX_INITIALIZER;
+static pthread_cond_t g_regc = PTHREAD_COND_INITIALIZER;
+
+static void reg_wake(void *woken)
+{
+	pthread_mutex_lock(&g_regm);
+	*(int *)woken = 1;
+	pthread_cond_broadcast(&g_regc);
+	pthread_mutex_unlock(&g_regm);
+}
+
 int RegNotifyChangeKeyValue(HANDLE key, BOOL subtree, DWORD filter, HANDLE event, BOOL async)
 {
 	(void)key; (void)subtree; (void)filter; (void)event;
-	if (!async) pause();
+	if (async) return 0;
+	void (*install)(void (*)(void *), void *, int *) = dlsym(RTLD_DEFAULT, "mono_thread_info_install_interrupt");
+	void (*uninstall)(int *) = dlsym(RTLD_DEFAULT, "mono_thread_info_uninstall_interrupt");
+	int woken = 0, interrupted = 0;
+	if (install) install(reg_wake, &woken, &interrupted);
+	if (!interrupted) {
+		pthread_mutex_lock(&g_regm);
+		while (!woken) pthread_cond_wait(&g_regc, &g_regm);
+		pthread_mutex_unlock(&g_regm);
+	}
+	if (uninstall) uninstall(&interrupted);
 	return 0;
 }
 
