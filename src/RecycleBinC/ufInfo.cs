@@ -152,8 +152,13 @@ namespace RecycleBinC
 			// Checked は常に、Indeterminate はタイトルバーがない時だけ枠を付ける。
 			bool bBorder = !bDesktop && (Param.eInfoBorder == CheckState.Checked
 				|| (Param.eInfoBorder == CheckState.Indeterminate && !bTitleBar));
-			pbInfo.BorderStyle = bBorder ? Param.eInfoLabelBorder : BorderStyle.None;
-			SetPbInfoSize();
+			BorderStyle eBorder = bBorder ? Param.eInfoLabelBorder : BorderStyle.None;
+			if (pbInfo.BorderStyle != eBorder) {
+				pbInfo.BorderStyle = eBorder;
+				SetPbInfoSize();
+				// The size changed: a place given by the settings is kept.
+				AdjustLocation();
+			}
 		}
 
 		/// <summary>デスクトップ上の指定位置（負の値は右端・下端から）に置く。</summary>
