@@ -53,8 +53,6 @@ namespace Shell32Stub
 
 		public FolderItems(List<FolderItem> items) { this.items = items; }
 
-		public int Count { get { return items.Count; } }
-
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 
 		public void InvokeVerbEx(object vVerb = null, object vArgs = null)
@@ -65,9 +63,9 @@ namespace Shell32Stub
 
 	public class FolderItem
 	{
-		public string Name { get { return System.IO.Path.GetFileName(OriginalPath); } }
+		internal string Name { get { return System.IO.Path.GetFileName(OriginalPath); } }
 		/// <summary>The "$R" file or folder inside the bin.</summary>
-		public string Path { get; internal set; }
+		internal string Path;
 		internal string RecordPath;
 		internal string OriginalPath;
 		internal DateTime DateDeleted;

@@ -109,6 +109,7 @@ namespace RecycleBinC.Tests
 			Bin.Add("/tmp/rbc-test/c.txt", 100, DateTime.Now);
 			App.Do(() => { App.Form.QueryAndSetNotify(); App.Form.UpdateIcon(true); });
 			Assert.Equal("3", App.Field<string>(App.Form, "sIconNum"));
+			Assert.True(App.Get(() => App.Form.niIcon.Visible));
 		}
 	}
 }

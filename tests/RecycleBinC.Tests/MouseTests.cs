@@ -36,6 +36,18 @@ namespace RecycleBinC.Tests
 		}
 
 		[Fact]
+		public void MouseOverTheFreeIconShowsTheInfoUntilItLeaves()
+		{
+			var info = ufRecycleBinC.oUfInfo;
+			App.Do(() => { info.Hide(); App.Call(App.Form, "pbIcon_MouseEnter", App.Form.pbIcon, EventArgs.Empty); });
+			Assert.True(App.Get(() => info.Visible));
+			Assert.False(App.Get(() => info.tmHide.Enabled));
+			App.Do(() => App.Call(App.Form, "pbIcon_MouseLeave", App.Form.pbIcon, EventArgs.Empty));
+			Assert.True(App.Get(() => info.tmHide.Enabled));
+			App.WaitFor(() => !info.Visible);
+		}
+
+		[Fact]
 		public void InfoClickPinsTheInfoWindow()
 		{
 			App.Do(() => App.Form.ShowInfoResetHideTimer());

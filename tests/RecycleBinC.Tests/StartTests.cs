@@ -46,6 +46,25 @@ namespace RecycleBinC.Tests
 		}
 
 		[Fact]
+		public void MoreOptionsAndTheEndOfTheOptions()
+		{
+			string lib = Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "shell32.dll");
+			Assert.Equal(0, App.RunProcess("end", "", out string log, "-reset", "-mode:DriveExcl,d", "-fail", "-flat",
+				"-dateformat:AgoDay,3", "-infodesk", "-priority", "-sys", "-exta:1," + lib, "-icon:Red,Blue,Size1M",
+				"//embedded", "-nosuch"));
+			string ini = Ini(log);
+			Assert.Equal("DriveExcl", Value(ini, "DriveMode"));
+			Assert.Equal("D", Value(ini, "DriveSpec"));
+			Assert.Equal("False,True,True,False,Indeterminate,False,True", Value(ini, "General"));
+			Assert.StartsWith("True,True,", Value(ini, "MenuGeneral"));
+			Assert.Equal("AgoDay,3", Value(ini, "DateFormat"));
+			Assert.Contains("Desktop", Value(ini, "InfoGeneral"));
+			Assert.StartsWith("True,", Value(ini, "DefectRecover"));
+			Assert.Equal("1," + lib, Value(ini, "IconExternalA"));
+			Assert.StartsWith("True,Red,Blue,Size1M,", Value(ini, "Icon"));
+		}
+
+		[Fact]
 		public void BadOptionsEndWithExitCodeOne()
 		{
 			Assert.Equal(1, App.RunProcess("end", "No", out string log, "-reset", "-nosuch"));
