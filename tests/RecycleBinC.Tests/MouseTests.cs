@@ -17,6 +17,7 @@ namespace RecycleBinC.Tests
 		public void IconClicksRunTheirActions()
 		{
 			// Middle: settings, again: closed.
+			App.Do(() => ufRecycleBinC.oUfInfo.Hide());
 			Up(App.Form.pbIcon, MouseButtons.Middle);
 			Assert.True(App.Get(() => ufRecycleBinC.oUfSettings.Visible));
 			Up(App.Form.pbIcon, MouseButtons.Middle);
@@ -39,7 +40,11 @@ namespace RecycleBinC.Tests
 		public void MouseOverTheFreeIconShowsTheInfoUntilItLeaves()
 		{
 			var info = ufRecycleBinC.oUfInfo;
+			// At a fixed place away from the mouse.
+			Param.eInfoPos = InfoPos.Fixed;
+			Param.iInfoPosX = Param.iInfoPosY = 100;
 			App.Do(() => { info.Hide(); App.Call(App.Form, "pbIcon_MouseEnter", App.Form.pbIcon, EventArgs.Empty); });
+			Param.eInfoPos = InfoPos.TopLeft;
 			Assert.True(App.Get(() => info.Visible));
 			Assert.False(App.Get(() => info.tmHide.Enabled));
 			App.Do(() => App.Call(App.Form, "pbIcon_MouseLeave", App.Form.pbIcon, EventArgs.Empty));
