@@ -89,9 +89,12 @@ namespace RecycleBinC.Tests
 				App.Form.StartIcon(false, false, false);
 			});
 			using (var other = Process.Start(new ProcessStartInfo("xmessage", "-geometry +0+0 window-in-the-way") { UseShellExecute = false })) {
-				System.Threading.Thread.Sleep(1500);
-				App.Answer(DialogResult.Cancel);
-				App.Do(() => App.Call(App.Form, "SetTranspColor", true));
+				// Until the other program's window is there.
+				for (int i = 0; i < 40 && !(App.LastMessage ?? "").Contains("xmessage"); i++) {
+					System.Threading.Thread.Sleep(250);
+					App.Answer(DialogResult.Cancel);
+					App.Do(() => App.Call(App.Form, "SetTranspColor", true));
+				}
 				other.Kill();
 			}
 			Assert.Contains("背景色取得範囲内にウインドウがあります。", App.LastMessage);
