@@ -9,7 +9,7 @@ export MONO_REGISTRY_PATH="${MONO_REGISTRY_PATH:-$HOME/.mono/registry}"
 export PATH="$stubs/path:$PATH"
 sh "$stubs/seed-registry.sh"
 mkdir -p '/$RECYCLE.BIN'
-dotnet build -c Release -nologo -v q "$stubs/../src/RecycleBinC/RecycleBinC.csproj" > /dev/null
+dotnet build -c Release -nologo -v q -clp:ErrorsOnly "$stubs/../src/RecycleBinC/RecycleBinC.csproj"
 exe="$stubs/../src/RecycleBinC/bin/Release/net48/RecycleBinC.exe"
 # Mono's X11 driver paints the screen's background over when it starts, so the wallpaper is shown
 # once the free icon window is there, and its file is touched as when a wallpaper changes.

@@ -158,6 +158,13 @@ namespace RecycleBinC.Tests
 			Assert.Equal(DialogResult.OK, App.Get(() => MsgBoxA.MBox("x", MsgBoxA.MBBtns.OKCancel)));
 			App.OnBox(box => key(box, Keys.Return));
 			Assert.Equal(DialogResult.Abort, App.Get(() => MsgBoxA.MBox("x", MsgBoxA.MBBtns.YesNo)));
+			// Ctrl+C copies the title and the message.
+			App.OnBox(box => {
+				App.Call(box, "MsgBoxA_KeyUp", box, new KeyEventArgs(Keys.C | Keys.Control));
+				box.DialogResult = DialogResult.OK;
+			});
+			App.Do(() => MsgBoxA.MBox("the message", "the title"));
+			Assert.Equal("the title\r\nthe message", App.Get(() => Clipboard.GetText()));
 			// The default button gets the focus.
 			App.OnBox(box => ((Button)box.ActiveControl).PerformClick());
 			Assert.Equal(DialogResult.No, App.Get(() => MsgBoxA.MBox("x", MsgBoxA.MBBtns.YesNo, MsgBoxA.MBDBtn.Bt2)));
