@@ -43,6 +43,9 @@ namespace RecycleBinC
 
 			pbInfo.Name = "pbInfo";
 			pbInfo.Location = new Point(0, 0);
+			pbInfo.AllowDrop = true;
+			pbInfo.DragEnter += (s, e) => ufRecycleBinC.oUfRecycleBinC.DragEnterBin(s, e);
+			pbInfo.DragDrop += (s, e) => ufRecycleBinC.oUfRecycleBinC.DragDropBin(s, e);
 			pbInfo.Paint += pbInfo_Paint;
 			pbInfo.MouseDown += pbInfo_MouseDown;
 			pbInfo.MouseMove += pbInfo_MouseMove;

@@ -109,6 +109,9 @@ namespace RecycleBinC
 			pbIcon.Size = new Size(ciSmallIcon, ciSmallIcon);
 			pbIcon.SizeMode = PictureBoxSizeMode.StretchImage;
 			pbIcon.TabStop = false;
+			pbIcon.AllowDrop = true;
+			pbIcon.DragDrop += ufRecycleBinC_DragDrop;
+			pbIcon.DragEnter += ufRecycleBinC_DragEnter;
 			pbIcon.MouseDown += pbIcon_MouseDown;
 			pbIcon.MouseEnter += pbIcon_MouseEnter;
 			pbIcon.MouseLeave += pbIcon_MouseLeave;
