@@ -128,7 +128,7 @@ static int spawn_wait(char *const argv[], BOOL wait)
 
 /* ---------------------------------------------------------- recycle bin */
 
-#define BIN_NAME "$RECYCLE.BIN"
+#define BIN_DIR "/$RECYCLE.BIN"
 
 /*
  * The bin folder of a root such as "/" or "X:\" (X names the drive; the only drive is "/").
@@ -140,7 +140,7 @@ static char *bin_dir(const WCHAR *root, char *out, size_t size)
 	BOOL ok = r && r[0] == '/';
 	free(r);
 	if (!ok) return NULL;
-	snprintf(out, size, "/%s", BIN_NAME);
+	snprintf(out, size, "%s", BIN_DIR);
 	return out;
 }
 
@@ -252,10 +252,10 @@ typedef struct {
 /* Moves one file or folder into its drive's bin and writes its record. */
 static int recycle(const char *path)
 {
-	char full[PATH_MAX], bin[PATH_MAX], item[PATH_MAX + 32], rec[PATH_MAX + 32], id[8];
+	char full[PATH_MAX], item[PATH_MAX + 32], rec[PATH_MAX + 32], id[8];
+	const char *bin = BIN_DIR;
 	struct stat st;
 	if (!realpath(path, full) || lstat(full, &st) != 0) return ERROR_FILE_NOT_FOUND;
-	snprintf(bin, sizeof bin, "/%s", BIN_NAME);
 	mkdir(bin, 0777);
 	const char *name = strrchr(full, '/') + 1;
 	const char *ext = S_ISDIR(st.st_mode) ? NULL : strrchr(name, '.');

@@ -253,15 +253,20 @@ namespace RecycleBinC
 		/// <summary>背景色から読み易い文字色（黒か白）を決める。</summary>
 		internal void SetInfoForeColorAuto(Color oBack)
 		{
-			oAutoForeColor = Util.PerceivedBrightness(oBack) > 0.5 ? Color.Black : Color.White;
+			oAutoForeColor = oReadableOn(oBack);
 			SetForeColor(true);
+		}
+
+		private static Color oReadableOn(Color oBack)
+		{
+			return Util.PerceivedBrightness(oBack) > 0.5 ? Color.Black : Color.White;
 		}
 
 		internal void SetForeColor(bool bRedraw = false)
 		{
 			if ((Param.eInfoDesktop & (EInfo.Desktop | EInfo.AutoColor)) == (EInfo.Desktop | EInfo.AutoColor)
 				&& ufRecycleBinC.sWallPaper == null) {
-				oAutoForeColor = Util.PerceivedBrightness(SystemColors.Desktop) > 0.5 ? Color.Black : Color.White;
+				oAutoForeColor = oReadableOn(SystemColors.Desktop);
 			}
 			pbInfo.ForeColor = oPbInfoForeColor(Param.eInfoDesktop);
 			if (bRedraw) {
@@ -289,11 +294,13 @@ namespace RecycleBinC
 			pbInfo.Update();
 		}
 
+		/// <summary>The space around the text: a third of the font's height.</summary>
+		private static int iTextMargin { get { return (int)Math.Ceiling(Param.oInfoFont.Font.Height / 3.0); } }
+
 		private void SetPbInfoSize()
 		{
-			Font oFont = Param.oInfoFont.Font;
-			Size oSize = TextRenderer.MeasureText(sInfo == "" ? " " : sInfo, oFont);
-			int iMargin = (int)Math.Ceiling(oFont.Height / 3.0);
+			Size oSize = TextRenderer.MeasureText(sInfo == "" ? " " : sInfo, Param.oInfoFont.Font);
+			int iMargin = iTextMargin;
 			int iBorder = pbInfo.BorderStyle == BorderStyle.None ? 0 : 4;
 			pbInfo.Size = new Size(oSize.Width + iMargin * 2 + iBorder, oSize.Height + iMargin + iBorder);
 		}
@@ -301,7 +308,7 @@ namespace RecycleBinC
 		private void pbInfo_Paint(object sender, PaintEventArgs e)
 		{
 			Font oFont = Param.oInfoFont.Font;
-			int iMargin = (int)Math.Ceiling(oFont.Height / 3.0);
+			int iMargin = iTextMargin;
 			var oRect = new RectangleF(iMargin, iMargin / 2f, pbInfo.ClientSize.Width - iMargin * 2, pbInfo.ClientSize.Height - iMargin);
 			using (var oBrush = new SolidBrush(pbInfo.ForeColor)) {
 				e.Graphics.DrawString(sInfo, oFont, oBrush, oRect, oStrFormat);

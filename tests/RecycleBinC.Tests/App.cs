@@ -122,6 +122,25 @@ namespace RecycleBinC.Tests
 			return (T)Form.Invoke(func);
 		}
 
+		/// <summary>The free icon on, at this size and place (as StartIcon shows it).</summary>
+		internal static void ShowFreeIcon(int size, int x, int y)
+		{
+			Param.bFreeIcon = true;
+			oFreeIcon.Size = new System.Drawing.Size(size, size);
+			Form.Location = new System.Drawing.Point(x, y);
+			Form.StartIcon(true, false, false);
+		}
+
+		internal static void HideFreeIcon()
+		{
+			Do(() => { Param.bFreeIcon = false; Form.FreeIcon(false); });
+		}
+
+		internal static string NewLogFile()
+		{
+			return Path.Combine(Path.GetTempPath(), "rbc-host-" + Guid.NewGuid().ToString("N") + ".log");
+		}
+
 		internal static void WaitFor(Func<bool> condition, int seconds = 20)
 		{
 			var end = DateTime.Now.AddSeconds(seconds);
@@ -158,7 +177,7 @@ namespace RecycleBinC.Tests
 		/// </summary>
 		internal static int RunProcess(string step, string answers, out string log, params string[] args)
 		{
-			string logFile = Path.Combine(Path.GetTempPath(), "rbc-host-" + Guid.NewGuid().ToString("N") + ".log");
+			string logFile = NewLogFile();
 			using (var p = StartProcess(step, answers, logFile, args)) {
 				Assert.True(p.WaitForExit(90000), "the program did not end");
 				log = File.Exists(logFile) ? File.ReadAllText(logFile) : "";

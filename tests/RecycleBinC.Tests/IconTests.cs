@@ -49,38 +49,26 @@ namespace RecycleBinC.Tests
 		{
 			Bin.Clear();
 			Bin.Add("/tmp/rbc-test/a.txt", 10, DateTime.Now);
-			App.Do(() => {
-				Param.bFreeIcon = true;
-				oFreeIcon.Size = new Size(64, 64);
-				App.Form.Location = new Point(200, 200);
-				App.Form.QueryAndSetNotify();
-				App.Form.StartIcon(true, false, false);
-			});
+			App.Do(() => { App.Form.QueryAndSetNotify(); App.ShowFreeIcon(64, 200, 200); });
 			Assert.True(App.Get(() => App.Form.Visible));
 			Assert.Equal(new Size(64, 64), App.Get(() => App.Form.pbIcon.Size));
 			Assert.Equal(new Point(200, 200), App.Get(() => App.Form.Location));
 			Assert.Equal("1", App.Field<string>(App.Form, "sIconNumFree"));
-			App.Do(() => { Param.bFreeIcon = false; App.Form.FreeIcon(false); });
+			App.HideFreeIcon();
 			Assert.False(App.Get(() => App.Form.Visible));
 		}
 
 		[Fact]
 		public void HereShowsTheIconLargeAndBringsItBack()
 		{
-			App.Do(() => {
-				Param.bFreeIcon = true;
-				oFreeIcon.Size = new Size(64, 64);
-				App.Form.Location = new Point(100, 100);
-				App.Form.StartIcon(true, false, false);
-				oHere.Here();
-			});
+			App.Do(() => { App.ShowFreeIcon(64, 100, 100); oHere.Here(); });
 			Assert.Equal(oHere.EState.StartPause, oHere.eState);
 			// 30 % of the shorter side of the 1280 x 1024 screen, in the middle.
 			Assert.Equal(new Size(307, 307), App.Get(() => App.Form.pbIcon.Size));
 			App.WaitFor(() => oHere.eState == oHere.EState.Idle, 10);
 			Assert.Equal(new Size(64, 64), App.Get(() => App.Form.pbIcon.Size));
 			Assert.Equal(new Point(100, 100), App.Get(() => App.Form.Location));
-			App.Do(() => { Param.bFreeIcon = false; App.Form.FreeIcon(false); });
+			App.HideFreeIcon();
 		}
 
 		[Fact]

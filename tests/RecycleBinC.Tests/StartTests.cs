@@ -99,7 +99,7 @@ namespace RecycleBinC.Tests
 		public void SameIniSearchFindsTheFreeIconWindowOfTheOtherProcess()
 		{
 			// (bSameIni itself passes over other mono processes, see README.)
-			string logFile = Path.Combine(Path.GetTempPath(), "rbc-host-" + Guid.NewGuid().ToString("N") + ".log");
+			string logFile = App.NewLogFile();
 			using (var p = App.StartProcess("wait", "", logFile, "-reset", "-ini:same", "-freeicon:48")) {
 				var data = typeof(RecycleBinC).GetNestedType("EnumWinData", System.Reflection.BindingFlags.NonPublic);
 				Action<string, object> set = (name, value) => data.GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, value);
@@ -128,7 +128,7 @@ namespace RecycleBinC.Tests
 		/// <summary>Runs the program, and waits for the one it starts again to end too.</summary>
 		private static string RunTwice(string step, string answers, params string[] args)
 		{
-			string logFile = Path.Combine(Path.GetTempPath(), "rbc-host-" + Guid.NewGuid().ToString("N") + ".log");
+			string logFile = App.NewLogFile();
 			using (var p = App.StartProcess(step, answers, logFile, args)) {
 				Assert.True(p.WaitForExit(90000), "the program did not end");
 				Assert.Equal(0, p.ExitCode);

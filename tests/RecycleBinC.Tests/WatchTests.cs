@@ -61,12 +61,7 @@ namespace RecycleBinC.Tests
 			// The screen's background shows the wallpaper (Mono paints it over when it starts).
 			using (var display = Process.Start(new ProcessStartInfo("display", "-window root \"" + Wallpaper + "\"") { UseShellExecute = false }))
 				display.WaitForExit();
-			App.Do(() => {
-				Param.bFreeIcon = true;
-				oFreeIcon.Size = new Size(32, 32);
-				App.Form.Location = new Point(600, 500);
-				App.Form.StartIcon(false, false, false);
-			});
+			App.Do(() => App.ShowFreeIcon(32, 600, 500));
 			App.Do(() => App.Call(App.Form, "SetTranspColor", true));
 			Color key = App.Get(() => App.Form.TransparencyKey);
 			// The seeded wallpaper on the screen's background: a vertical gradient from #4a7fb0 to
@@ -76,18 +71,13 @@ namespace RecycleBinC.Tests
 			Assert.InRange(key.B, 0x87 - 4, 0x87 + 4);
 			Assert.Equal(key, App.Get(() => App.Form.BackColor));
 			Assert.Equal(key, oFreeIcon.oTranspKey);
-			App.Do(() => { Param.bFreeIcon = false; App.Form.FreeIcon(false); });
+			App.HideFreeIcon();
 		}
 
 		[Fact]
 		public void WindowOverTheIconIsAskedAbout()
 		{
-			App.Do(() => {
-				Param.bFreeIcon = true;
-				oFreeIcon.Size = new Size(32, 32);
-				App.Form.Location = new Point(0, 0);
-				App.Form.StartIcon(false, false, false);
-			});
+			App.Do(() => App.ShowFreeIcon(32, 0, 0));
 			using (var other = Process.Start(new ProcessStartInfo("xmessage", "-geometry +0+0 window-in-the-way") { UseShellExecute = false })) {
 				// Until the other program's window is there.
 				for (int i = 0; i < 40 && !(App.LastMessage ?? "").Contains("xmessage"); i++) {
@@ -99,7 +89,7 @@ namespace RecycleBinC.Tests
 			}
 			Assert.Contains("背景色取得範囲内にウインドウがあります。", App.LastMessage);
 			Assert.Contains("xmessage", App.LastMessage);
-			App.Do(() => { Param.bFreeIcon = false; App.Form.FreeIcon(false); });
+			App.HideFreeIcon();
 		}
 
 		[Fact]
