@@ -1,12 +1,14 @@
 #!/bin/sh
 # Starts RecycleBinC (a Release build) as its users run it, on this host: Mono, the stand-ins of
-# stubs/ (Explorer, Notepad and the PDF viewer first on PATH; Mono's registry seeded), the recycle
-# bin folder /$RECYCLE.BIN, and an X display: the one in $DISPLAY, or a new Xvfb screen whose
-# background shows the seeded wallpaper. Arguments are RecycleBinC's own options.
+# stubs/ (Explorer, Notepad and the PDF viewer first on PATH; Mono's registry seeded; the null sound
+# device), the recycle bin folder /$RECYCLE.BIN, and an X display: the one in $DISPLAY, or a new Xvfb
+# screen whose background shows the seeded wallpaper, with Debian's trayer as its system tray.
+# Arguments are RecycleBinC's own options.
 set -e
 stubs=$(cd "$(dirname "$0")" && pwd)
 export MONO_REGISTRY_PATH="${MONO_REGISTRY_PATH:-$HOME/.mono/registry}"
 export PATH="$stubs/path:$PATH"
+export ALSA_CONFIG_PATH="$stubs/alsa.conf"
 sh "$stubs/seed-registry.sh"
 mkdir -p '/$RECYCLE.BIN'
 dotnet build -c Release -nologo -v q -clp:ErrorsOnly "$stubs/../src/RecycleBinC/RecycleBinC.csproj"
@@ -21,4 +23,10 @@ exec mono "$0" "$@"'
 if [ -n "$DISPLAY" ]; then
 	exec sh -c "$run" "$exe" "$@"
 fi
-exec xvfb-run -a -s "-screen 0 1280x1024x24" sh -c "$run" "$exe" "$@"
+# The tray is there before the program, so that Mono docks the tray icon in it; it ends with the screen.
+tray='trayer --edge bottom --align right --widthtype request --height 32 &
+for i in 1 2 3 4 5 6 7 8 9 10; do
+	xwininfo -root -tree 2> /dev/null | grep -q "\"panel\"" && break; sleep 1
+done
+'
+exec xvfb-run -a -s "-screen 0 1280x1024x24" sh -c "$tray$run" "$exe" "$@"

@@ -1,6 +1,7 @@
 #!/bin/sh
 # Builds RecycleBinC, its stand-ins and its tests, and runs the tests under Xvfb with the stand-ins
-# (stubs/path first on PATH, Mono's registry seeded in a fresh HOME). Ends with "N passed, N failed".
+# (stubs/path first on PATH, Mono's registry seeded in a fresh HOME, the null sound device). Ends
+# with "N passed, N failed".
 set -e
 cd "$(dirname "$0")/.."
 dotnet build -c Release -nologo -v q -clp:ErrorsOnly tests/RecycleBinC.Tests/RecycleBinC.Tests.csproj
@@ -9,6 +10,7 @@ out="$PWD/tests/RecycleBinC.Tests/bin/Release/net48"
 export HOME="$(mktemp -d)"
 export MONO_REGISTRY_PATH="$HOME/.mono/registry"
 export PATH="$PWD/stubs/path:$PATH"
+export ALSA_CONFIG_PATH="$PWD/stubs/alsa.conf"
 export WINSTUB_LOG="$HOME/winstub.log"
 sh stubs/seed-registry.sh
 mkdir -p '/$RECYCLE.BIN'

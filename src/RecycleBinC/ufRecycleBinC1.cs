@@ -640,6 +640,11 @@ namespace RecycleBinC
                         {
                             oMiNiShowCtm.Invoke(niIcon, null);
                         }
+                        else
+                        {
+                            // Mono's NotifyIcon has no ShowContextMenu: shown at the cursor.
+                            ctMenuStrip.Show(Cursor.Position);
+                        }
                         niIcon.ContextMenuStrip = null;
                     }
                     else

@@ -37,6 +37,14 @@ namespace RecycleBinC.Tests
 		}
 
 		[Fact]
+		public void TrayRightClickOpensTheMenu()
+		{
+			Up(App.Form.niIcon, MouseButtons.Right);
+			Assert.True(App.Get(() => App.Form.ctMenuStrip.Visible));
+			App.Do(() => App.Form.ctMenuStrip.Close());
+		}
+
+		[Fact]
 		public void MouseOverTheFreeIconShowsTheInfoUntilItLeaves()
 		{
 			var info = ufRecycleBinC.oUfInfo;
