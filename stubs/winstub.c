@@ -856,6 +856,7 @@ HANDLE CopyIcon(HANDLE icon) { return icon; }
 BOOL GetIconInfo(HANDLE icon, void *info) { (void)icon; (void)info; errno = ERROR_INVALID_HANDLE; return 0; }
 /* Under Mono an HICON is a GDI+ image that Mono owns. */
 BOOL DestroyIcon(HANDLE icon) { (void)icon; return 1; }
+BOOL DeleteObject(HANDLE obj) { (void)obj; return 1; }
 HANDLE MonitorFromPoint(int64_t pt, DWORD flags) { (void)pt; (void)flags; return (HANDLE)1; }
 
 int GetDpiForMonitor(HANDLE mon, int type, int *dx, int *dy)

@@ -441,6 +441,7 @@ namespace Library
 			}
 
 			Process proc=thisProcess;
+			proc.Refresh();	// Process keeps its first readings until Refresh
 
 			//
 			St Byte(I8 val)
@@ -572,10 +573,11 @@ namespace Library
 		/// <summary>Timer オブジェクトの解放</summary>
 		private static void ReleaseTimer()
 		{
-			if(Timer==null) return;
-			Timer.Stop();
-			Timer.Dispose();
-			Timer=null;
+			// Taken once, so the timer's own thread and the UI thread never release it both.
+			var timer=System.Threading.Interlocked.Exchange(ref Timer,null);
+			if(timer==null) return;
+			timer.Stop();
+			timer.Dispose();
 		}
 
 		/// <summary>オブジェクトの解放を行う</summary>

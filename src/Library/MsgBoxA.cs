@@ -715,8 +715,9 @@ namespace Library
 			case Keys.C | Keys.Control:
 			case Keys.C | Keys.Control | Keys.Shift:
 				// Ctrl+Shift+C sends Alt+PrintScreen, which copies the window as an image. Ctrl+C
-				// copies the text. A failure to set the clipboard is silently dropped, but the
-				// sound still plays.
+				// copies the text, unless the text box has copied its own selection. A failure to
+				// set the clipboard is silently dropped, but the sound still plays.
+				if (k == (Keys.C | Keys.Control) && ActiveControl == tbMsg && tbMsg.SelectionLength > 0) return;
 				CopyToClipboard(k == (Keys.C | Keys.Control | Keys.Shift), out var _);
 				SystemSounds.Asterisk.Play();
 				break;

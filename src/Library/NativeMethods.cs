@@ -489,6 +489,10 @@ namespace Library
 		[return: MarshalAs(UnmanagedType.Bool)]
 		internal static extern bool QueryUnbiasedInterruptTime(out ulong UnbiasedTime);
 
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		internal static extern bool DeleteObject(IntPtr hObject);
+
 		[DllImport("gdi32.dll", SetLastError = true)]
 		[return: MarshalAs(UnmanagedType.Bool)]
 		internal static extern bool BitBlt(IntPtr hdc, int nXDest, int nYDest, int nWidth, int nHeight, IntPtr hdcSrc, int nXSrc, int nYSrc, TROpe dwRop);

@@ -74,8 +74,8 @@ namespace Library
 
 			Marshal.FreeHGlobal(pRecipient);
 
-			// A nonzero result means failure; error is 0 on success.
-			error = (result == 0) ? 0 : Marshal.GetLastWin32Error();
+			// A nonzero result is the error code itself; error is 0 on success.
+			error = (int)result;
 			if (result != 0 && devEnv)
 				MessageBox.Show(string.Format("RegisterSuspendResumeNotification() failed. {0}", error));
 

@@ -159,16 +159,18 @@ namespace Library {
 				//必要ならカーソル
 				if(bWithCursor) {
 					using(var oCursor = CaptureCursor(out int x, out int y, out sError)) {
-						// A hidden cursor returns null with an empty sError; that also returns
-						// null here, throwing away the captured screen, and the bitmap is not
-						// disposed.
-						if(sError != "" || oCursor == null) {
+						// A hidden cursor returns null with an empty sError: the screen is kept
+						// without it.
+						if(sError != "") {
+							bitmap.Dispose();
 							return null;
 						}
-						Rectangle oCRect = new Rectangle(x, y, oCursor.Width, oCursor.Height);
-						if(oRect.IntersectsWith(oCRect) || oRect.Contains(oCRect) || oCRect.Contains(oRect)) {
-							graphics.DrawImage(oCursor, x - oRect.X, y - oRect.Y);
-							graphics.Flush();
+						if(oCursor != null) {
+							Rectangle oCRect = new Rectangle(x, y, oCursor.Width, oCursor.Height);
+							if(oRect.IntersectsWith(oCRect) || oRect.Contains(oCRect) || oCRect.Contains(oRect)) {
+								graphics.DrawImage(oCursor, x - oRect.X, y - oRect.Y);
+								graphics.Flush();
+							}
 						}
 					}
 				}
@@ -189,15 +191,20 @@ namespace Library {
 				NativeMethods.ICONINFO oIconInfo;
 				if(!NativeMethods.GetIconInfo(hCurICon, out oIconInfo)) {
 					sError = "GetIconInfo(): " + NativeMethods.sError();
+					NativeMethods.DestroyIcon(hCurICon);
 				} else {
 					// The hotspot is subtracted so that the bitmap's top-left lands where the
 					// cursor image starts on screen.
 					nX = oCursorInfo.ptScreenPos.X - oIconInfo.xHotspot;
 					nY = oCursorInfo.ptScreenPos.Y - oIconInfo.yHotspot;
 					sError = "";
-					// Here the copied icon is never destroyed, and the bitmaps from GetIconInfo
-					// are never released.
-					return Icon.FromHandle(hCurICon).ToBitmap();
+					// The copied icon and the bitmaps from GetIconInfo are released once the
+					// cursor image is copied.
+					Bitmap oBmp = Icon.FromHandle(hCurICon).ToBitmap();
+					NativeMethods.DeleteObject(oIconInfo.hbmMask);
+					NativeMethods.DeleteObject(oIconInfo.hbmColor);
+					NativeMethods.DestroyIcon(hCurICon);
+					return oBmp;
 				}
 			}
 			nX = 0;
@@ -403,10 +410,12 @@ namespace Library {
 								writer.Write(aBytes, iPos, iLen);
 								oMS.Seek(0, SeekOrigin.Begin);
 								// The stored image for a 256x256 entry is read as a standalone
-								// image stream (typically PNG) that Bitmap can decode. The Bitmap
-								// keeps needing its stream, and that stream is disposed here when
-								// the using blocks end.
-								oBmpOut = new Bitmap(oMS);
+								// image stream (typically PNG) that Bitmap can decode. It is
+								// copied, because a Bitmap keeps needing its stream, and that
+								// stream is disposed here when the using blocks end.
+								using(var oBmp = new Bitmap(oMS)) {
+									oBmpOut = new Bitmap(oBmp);
+								}
 							}
 							break;
 						}
@@ -655,8 +664,8 @@ namespace Library {
 								s = "SystemParametersInfoGet()";
 								// The foreground lock timeout is saved, set to 0 for
 								// SetForegroundWindow, then put back. A failure at any step leaves
-								// s naming that step, and later steps are skipped, so the timeout
-								// and the thread attachment can be left changed.
+								// s naming that step, and later steps are skipped; the timeout and
+								// the thread attachment are then put back below.
 								if(NativeMethods.SystemParametersInfoGet(
 									NativeMethods.SPI_GETFOREGROUNDLOCKTIMEOUT, 0, ref uiORGTIME, 0)) {
 									s = "SetActiveWindow()";
@@ -677,6 +686,13 @@ namespace Library {
 											}
 										}
 									}
+								}
+								if(s.Length > 0) {
+									if(uiORGTIME != 0) {
+										NativeMethods.SystemParametersInfoSet(
+											NativeMethods.SPI_SETFOREGROUNDLOCKTIMEOUT, 0, uiORGTIME, 0);
+									}
+									NativeMethods.AttachThreadInput(uiCurTrdID, uiWinTrdID, false);
 								}
 							}
 						}
@@ -720,12 +736,11 @@ namespace Library {
 			string sStr, NativeMethods.MapFlags eFlags) {
 
 			System.Globalization.CultureInfo oCultur = System.Globalization.CultureInfo.CurrentCulture;
-			// The output buffer has the same length as the input. A width conversion that would
-			// produce more characters than the input is cut off or fails, and the unused part
-			// keeps its spaces.
-			string sBuf = new string(' ', sStr.Length);
-			NativeMethods.LCMapStringW(oCultur.LCID, eFlags, sStr, sStr.Length, sBuf, sBuf.Length);
-			return sBuf;
+			// A width conversion gives at most two characters for one (a voiced kana to half
+			// width), and the result is cut to the length the conversion returns.
+			string sBuf = new string(' ', sStr.Length * 2);
+			int iLen = NativeMethods.LCMapStringW(oCultur.LCID, eFlags, sStr, sStr.Length, sBuf, sBuf.Length);
+			return sBuf.Substring(0, iLen);
 		}
 
 		/// <summary>
@@ -737,8 +752,7 @@ namespace Library {
 		internal static string sHanToZen(
 			string sHankaku, NativeMethods.MapFlags eFlags = 0) {
 
-			// eFlags is not passed on here, unlike in sZenToHan.
-			return sConvertString(sHankaku, NativeMethods.MapFlags.LCMAP_FULLWIDTH);
+			return sConvertString(sHankaku, NativeMethods.MapFlags.LCMAP_FULLWIDTH | eFlags);
 		}
 
 		/// <summary>
@@ -1096,13 +1110,15 @@ namespace Library {
 						hKey, true, eFilter_, IntPtr.Zero, false);
 					// CloseRegKey clears oThread before closing the key, so a null here means a
 					// stop was requested and the wait returned because of it, not because of a
-					// change.
-					if(oThread == null) { break; }
-					if(iRet != 0) {
-						CloseRegKey();
-						throw new Exception("RegNotifyChangeKeyValue()に失敗しました。戻値: " + iRet);
+					// change. The lock keeps StopWatchReg from closing the key while it is read.
+					lock(this) {
+						if(oThread == null) { break; }
+						if(iRet != 0) {
+							CloseRegKey();
+							throw new Exception("RegNotifyChangeKeyValue()に失敗しました。戻値: " + iRet);
+						}
+						oValueLatest_ = oRegKey.GetValue(sValueName_, oDefault_);
 					}
-					oValueLatest_ = oRegKey.GetValue(sValueName_, oDefault_);
 					// When a SynchronizingObject is set, the callback runs on its thread through a
 					// blocking Invoke, so a busy UI thread delays the next wait and changes made
 					// meanwhile are reported as one.
@@ -1117,13 +1133,15 @@ namespace Library {
 			}
 
 			private void CloseRegKey() {
-				if(oRegKey == null) { return; }
-			   
-				// Clearing oThread is what lets StartWatchReg start again, since StartWatchReg
-				// throws while oThread is not null. It is also the stop signal checked by the
-				// watch loop.
-				oThread = null;						//これを消しておかないと次の起動でエラーになる
-				oRegKey.Close(); oRegKey = null;
+				lock(this) {
+					if(oRegKey == null) { return; }
+
+					// Clearing oThread is what lets StartWatchReg start again, since StartWatchReg
+					// throws while oThread is not null. It is also the stop signal checked by the
+					// watch loop.
+					oThread = null;						//これを消しておかないと次の起動でエラーになる
+					oRegKey.Close(); oRegKey = null;
+				}
 			}
 
 			internal bool IsWatching

@@ -171,19 +171,20 @@ namespace RecycleBinC
         /// 列挙の途中でコールバック関数が false を返したら列挙は終了するが GetLastError は 0 を返す。
         /// </remarks>
         [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Auto)]
-        private static extern bool EnumResourceNames(IntPtr hModule, Int32 lpszType, EnumResNameProc lpEnumFunc, ResId lParam);
+        private static extern bool EnumResourceNames(IntPtr hModule, Int32 lpszType, EnumResNameProc lpEnumFunc, ref ResId lParam);
         /// <summary>
         /// This overload takes a named resource type. The Int32 overload is for integer types such
         /// as RT_GROUP_ICON.
         /// </summary>
         [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Auto)]
-        private static extern bool EnumResourceNames(IntPtr hModule, String lpszType, EnumResNameProc lpEnumFunc, ResId lParam);
+        private static extern bool EnumResourceNames(IntPtr hModule, String lpszType, EnumResNameProc lpEnumFunc, ref ResId lParam);
 
         /// <summary>
         /// iResId is the group-icon ID being searched for. iCount counts the entries enumerated
-        /// before it, which becomes the zero-based icon index.
+        /// before it, which becomes the zero-based icon index. It goes to the callback by reference,
+        /// so the count reaches the caller.
         /// </summary>
-        private class ResId
+        private struct ResId
         {
             internal int iResId;
             internal int iCount;
@@ -201,14 +202,14 @@ namespace RecycleBinC
         /// lpszType 及び lpszName は、数値で指定されるリソースならば、値を16ビット幅で符号拡張したものと見なされる。
         /// </remarks>
         [UnmanagedFunctionPointer(CallingConvention.Winapi, CharSet = CharSet.Auto)]
-        private delegate bool EnumResNameProc(IntPtr hModule, Int32 lpszType, IntPtr lpszName, ResId lParam);
+        private delegate bool EnumResNameProc(IntPtr hModule, Int32 lpszType, IntPtr lpszName, ref ResId lParam);
 
-        private static bool EnumResNameCb(IntPtr hModule, Int32 lpszType, IntPtr lpszName, ResId lParam)
+        private static bool EnumResNameCb(IntPtr hModule, Int32 lpszType, IntPtr lpszName, ref ResId lParam)
         {
             // Integer IDs have zero high 16 bits, while string names are pointers, so only integer
             // IDs are compared. Returning false stops the enumeration at the match.
-            if (((int)lpszName) >> 16 == 0)
-                if (((IntPtr)lpszName).ToInt32() == lParam.iResId) return false;     // is number found ? finish
+            if (((long)lpszName) >> 16 == 0)
+                if (((IntPtr)lpszName).ToInt64() == lParam.iResId) return false;     // is number found ? finish
             // Every entry before the match counts, including string-named ones. If the wanted ID
             // is the fourth group enumerated, iCount ends at 3.
             lParam.iCount++;  // Count++
@@ -239,10 +240,10 @@ namespace RecycleBinC
             int iNum = oSii.iIcon;
 
             // return {
-            if (iNum > 0)
+            if (iNum >= 0)
             {
-                // A positive iIcon is already an index. A negative one is a negated resource ID,
-                // and zero also goes on to counting.
+                // A positive or zero iIcon is already an index. A negative one is a negated
+                // resource ID, and goes on to counting.
                 sIcon = sPath;
                 iIcon = iNum;
                 return true;
@@ -267,7 +268,7 @@ namespace RecycleBinC
             // Count icons manually.
             ResId lParam = new ResId() { iResId = -iNum/*I<0 for #define*/ };
             // «Icon Group» from PE Explorer v1.99.
-            bool bt = EnumResourceNames(iptrLL, /*RT_GROUP_ICON*/14, EnumResNameCb, lParam);
+            bool bt = EnumResourceNames(iptrLL, /*RT_GROUP_ICON*/14, EnumResNameCb, ref lParam);
 
             // The error is read straight after the enumeration, because FreeLibrary may overwrite
             // it.

@@ -444,11 +444,11 @@ internal static class Param {
 
 		if( bGetValStr( csStgs, csDriveSpec, ref sVal ) ) {
 			if( sVal.Trim() != "" ) {
-				if( !bDriveLetters( sVal, ref sDriveSpec ) ) return false;
+				if( !bDriveLetters( sVal, ref sDriveSpec ) ) { sError = sIniError( csStgs, csDriveSpec, sVal ); return false; }
 			}
 		}
 		// A specific or excluded drive mode with no drive letters is treated as a corrupt file.
-		if( eDriveMode != DriveMode.DriveAll && sDriveSpec == "" ) return false;
+		if( eDriveMode != DriveMode.DriveAll && sDriveSpec == "" ) { sError = sIniError( csStgs, csDriveSpec, sDriveSpec ); return false; }
 
 		if( bGetValStr( csStgs, csGeneral, ref sVal ) ) {
 			sError = sIniError( csStgs, csGeneral, sVal );
@@ -1001,7 +1001,7 @@ internal static class Param {
 			bRecoverMenu,
 			iRecoverInterval,
 			uRunCount,
-			oRunTime + ( dtNow - RecycleBinC.dStart ),
+			oRunTime += ( dtNow - RecycleBinC.dStart ),
 			uRecover
 		));
 		foreach( DefectVal e in Enum.GetValues(typeof(DefectVal)) ) {

@@ -50,11 +50,10 @@ namespace RecycleBinC
 
         internal static void GetBinSize(bool bExcept, string sDrives, Dictionary<char, CBitBucketVolume> dcSize)
         {
-            TestDriveLetters(bExcept, sDrives);
-
-            // Holds the lock for the whole rebuild so the watcher thread and the caller never
-            // refill the same dictionary at once.
+            // Holds the lock for the whole rebuild, the filter included, so the watcher thread
+            // and the caller never refill the same dictionary or filter at once.
             lock (oLockBinSize) {
+                TestDriveLetters(bExcept, sDrives);
                 // Cleared first, so a drive that is no longer mounted or no longer passes the
                 // filter drops out.
                 dcSize.Clear();
@@ -117,6 +116,7 @@ namespace RecycleBinC
                         }
                     }
                 }
+                oReg.Close();
 
                 string sKey = @"Software\Microsoft\Windows\CurrentVersion\Explorer\BitBucket\Volume\{0}\";
                 foreach (KeyValuePair<char, CBitBucketVolume> oKV in dcSize) {
@@ -126,6 +126,7 @@ namespace RecycleBinC
                     if (oReg != null) {
                         oKV.Value.MaxCapacity = (int)oReg.GetValue("MaxCapacity", 0);
                         oKV.Value.NukeOnDelete = (int)oReg.GetValue("NukeOnDelete", 0);
+                        oReg.Close();
                     }
                 }
             }
@@ -136,7 +137,7 @@ namespace RecycleBinC
             // These statics are read by the watcher thread on every change, so a second call while
             // the thread runs changes its filter and target without starting another thread.
             bExcept_ = bExcept;
-            sDriveLetters = sDrives;
+            lock (oLockBinSize) sDriveLetters = sDrives;
             dcSize_ = dcSize;
             dlgChanged_ = dlgChanged;
             if (oThread != null) {
@@ -189,6 +190,8 @@ namespace RecycleBinC
                         break;
                     }
                 } catch (Exception ee) {
+                    // StopUpdateWhenChanged aborts the wait; the key is closed as the thread ends.
+                    if (ee is System.Threading.ThreadAbortException) oReg.Close();
                     DateTime dtNow = DateTime.Now;
                     if (RecycleBinC.bDevEnv) {
                         MsgBoxA.MBox("Start(): RegNotifyChangeKeyValue() Exception: " + ee.ToString() + "\r\n" + ee.Message);

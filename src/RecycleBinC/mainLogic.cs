@@ -52,10 +52,10 @@ internal static void Here() {
     oSizeMax.Width = (int)(iLen * dMaxSizePer);
     oSizeMax.Height = oSizeMax.Width;
     oUfRecyBin.pbIcon.Size = oSizeMax;
-    // Place icon at client center
-    oThisLoc.X = (rClient.Width - oSizeMax.Width) / 2;
-    oThisLoc.Y = (rClient.Height - oSizeMax.Height) / 2;
-    oUfRecyBin.DesktopLocation = oThisLoc;  // Forms.DesktopLocation includes Taskbar if any.
+    // Place icon at client center, in screen coordinates as the moves below are
+    oThisLoc.X = rClient.X + (rClient.Width - oSizeMax.Width) / 2;
+    oThisLoc.Y = rClient.Y + (rClient.Height - oSizeMax.Height) / 2;
+    oUfRecyBin.Location = oThisLoc;
     oUfRecyBin.FreeIcon(bFree: true);
     InitialLocation = oThisLoc;    // Initial pbIcon location
     dtStart = DateTime.Now;

@@ -172,9 +172,8 @@ namespace RecycleBinC
             if (bNoSound)
                 uiFlags |= 0x00000004;
             int iRet = NativeMethods.SHEmptyRecycleBin(Handle, sDrive, uiFlags);
-            // SHEmptyRecycleBin returns an HRESULT, where 0 means S_OK. This method therefore
-            // returns true when an error occurred, which is the opposite of its name.
-            bool bResult = iRet != 0;
+            // SHEmptyRecycleBin returns an HRESULT, where 0 means S_OK.
+            bool bResult = iRet == 0;
             if (iRet != 0)
                 MsgBoxA.MBox(this, "ごみ箱を空にする時にエラーを検出しました。\n" + NativeMethods.sError(iRet));
             return bResult;
@@ -207,11 +206,14 @@ namespace RecycleBinC
             QueryAndSetNotify();
 
             // The hide-timer mutex is taken once here and passed down as bLocked = true, so the
-            // callees do not wait on it a second time.
+            // callees do not wait on it a second time. mDcInfo is taken first, in the callees'
+            // order.
+            mDcInfo.WaitOne();
             ufInfo.mTmHideUfInfo.WaitOne();
             UpdateUfInfoView(true);
             UpdateIcon(true);
             ufInfo.mTmHideUfInfo.ReleaseMutex();
+            mDcInfo.ReleaseMutex();
         }
 
         internal void UpdateUfInfoView(bool bLocked)
@@ -233,6 +235,7 @@ namespace RecycleBinC
                 }
                 else if (iDpi != RecycleBinC.DpiRaw) {
                     SystemEventsDisplaySettingsChanged(null, null);
+                    iUpdateInfo = 0;
                     return;
                 }
             }

@@ -402,6 +402,7 @@ namespace RecycleBinC {
         /// </summary>
         internal void ShowInfoResetHideTimer() {
             if (oHere.eState != oHere.EState.Idle) return;
+            mDcInfo.WaitOne();  // in the order of UpdateUfInfoView and UpdateIcon
             ufInfo.mTmHideUfInfo.WaitOne();
             var oInfoForm = oUfInfo.oInfoForm;
             var fInfoVisible = oInfoForm.Visible;
@@ -488,6 +489,7 @@ namespace RecycleBinC {
                 oUfInfo.StartHideTimer();
             }
             ufInfo.mTmHideUfInfo.ReleaseMutex();
+            mDcInfo.ReleaseMutex();
         }
         internal string sGetTitleDrive() {
             return Param.eDriveMode switch {

@@ -305,11 +305,11 @@ namespace RecycleBinC
                 aDiff[0] = iDiffColor2(oAve, loPix[0]);
                 for (int i = 1; i < iCount; i++)
                     aDiff[i] = iDiffColor2(oAve, loPix[i]);
-                Array.Sort(aDiff);
-                int iThreshold = aDiff[(iCount < iBits) ? 0 : (iCount - iBits)];
-                // This walks backwards so RemoveAt does not shift indexes still to be visited. The
-                // sorted differences are compared by position, not matched to the pixel at that
-                // index, so which pixels are removed follows the list order.
+                int[] aSorted = (int[])aDiff.Clone();
+                Array.Sort(aSorted);
+                int iThreshold = aSorted[(iCount < iBits) ? 0 : (iCount - iBits)];
+                // This walks backwards so RemoveAt does not shift indexes still to be visited; each
+                // pixel's own difference is compared.
                 for (int i = iCount - 1; i >= 0; i--)
                 {
                     if (aDiff[i] >= iThreshold)

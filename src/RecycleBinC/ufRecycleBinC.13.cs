@@ -300,9 +300,8 @@ namespace RecycleBinC
             if (sIniFile.Length != 0)
             {
                 // Only a bare file name is allowed, because the ini is always looked up under the
-                // %APPDATA% folder. Checking only DirectorySeparatorChar means a path written with
-                // "/" is not rejected here.
-                if (sIniFile.IndexOf(Path.DirectorySeparatorChar) >= 0)
+                // %APPDATA% folder.
+                if (sIniFile.IndexOfAny(new[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }) >= 0)
                 {
                     MsgBoxA.MBox("起動時のオプション " + "\"-ini\"" + " ではフォルダは指定はできません。");
                     return 1;
@@ -586,8 +585,9 @@ namespace RecycleBinC
             {
                 Process oProc = Process.Start(sHelp);
 
-                sViewer = oProc.ProcessName;
-                oProc.Dispose();
+                // No process is returned when a running viewer takes the file.
+                sViewer = oProc?.ProcessName ?? "";
+                oProc?.Dispose();
 
                 sError = "";
             }

@@ -523,11 +523,12 @@ namespace RecycleBinC {
           string sBuf;
           foreach (char cDrive in dcInfo.Keys) {
             if (dcInfo[cDrive].hResult == 0) {
-              uItems += (bNew ? dcInfo[cDrive].ItemNew[iDate] : dcInfo[cDrive].ItemOld[iDate]);
+              ulong uDrvItems = (bNew ? dcInfo[cDrive].ItemNew[iDate] : dcInfo[cDrive].ItemOld[iDate]);
+              uItems += uDrvItems;
               // When a drive's dated count equals its whole count, the drive's total size is used
               // instead of the summed item sizes.
-              if (uItems == dcInfo[cDrive].Info.uItems) {
-                uSize = dcInfo[cDrive].Info.uSize;
+              if (uDrvItems == dcInfo[cDrive].Info.uItems) {
+                uSize += dcInfo[cDrive].Info.uSize;
               }
               else {
                 uSize += (bNew ? dcInfo[cDrive].SizeNew[iDate] : dcInfo[cDrive].SizeOld[iDate]);

@@ -83,12 +83,19 @@ public partial class ufRecycleBinC
             if (arg.IndexOf(oRecycleBin.GetDetailsOf(item, 1)[0].ToString().ToUpper()[0]) >= 0) {
                 /* 但し、ClearUndeleteDate()は、
                  * 　「元のフォルダ」が消失していて、「元の・・・」ができないファイルも対象 */
-                if (!bParseBinDate(oRecycleBin.GetDetailsOf(item, 2), out dt, "ClearUndeleteDateBody()"))
+                if (!bParseBinDate(oRecycleBin.GetDetailsOf(item, 2), out dt, "ClearUndeleteDateBody()")) {
+                    ReleaseComObject(item);
+                    ReleaseComObject(Items);
+                    sbwBin.Quit();
+                    ReleaseComObject(sbwBin);
                     return;
+                }
                 // bNew keeps only items deleted after dtAgo, skipping those at or before it;
                 // otherwise only items at or before dtAgo are kept, skipping those after it.
-                if ( bNew ? dt <= dtAgo : dt > dtAgo )
+                if ( bNew ? dt <= dtAgo : dt > dtAgo ) {
+                    ReleaseComObject(item);
                     continue;
+                }
                 /* サイズ集計 */
                 bParseBinSize(oRecycleBin.GetDetailsOf(item, 3), out cbItem);
                 cbSx += cbItem;
@@ -100,6 +107,8 @@ public partial class ufRecycleBinC
                 iC += 1;
                 ReleaseComObject(item);
             }
+            else
+                ReleaseComObject(item);
         }
         // With zero matches SelectedItems() is not invoked at all, so a Delete or Undelete never
         // runs on an empty selection.

@@ -71,6 +71,7 @@ namespace RecycleBinC {
                 // letters, so a location that starts with a volume path instead of a letter is
                 // matched by that character alone.
                 if (sTarget4RecyBin.IndexOf(sLoc) < 0) { // C: or \\?\Volume{UUID}
+                    ReleaseComObject(oFolderItem);
                     continue;
                 }
 
@@ -78,14 +79,19 @@ namespace RecycleBinC {
                 var fName = oRecycleBin.GetDetailsOf(oFolderItem, 3);
 
                 DateTime dtDelete;
-                // One unreadable date ends the whole run before anything is restored, leaving the
-                // browser window open.
+                // One unreadable date ends the whole run before anything is restored; the browser
+                // window is closed.
                 if (!bParseBinDate(sDate, out dtDelete, "UndeleteNewBody()")) {
+                    ReleaseComObject(oFolderItem);
+                    ReleaseComObject(sh);
+                    oSB.Quit();
+                    ReleaseComObject(oSB);
                     return;   // Error
                 }
                 // An item deleted exactly at dtAgo is left alone; only strictly newer deletions
                 // are restored.
                 if (dtDelete <= dtAgo) { // Ok to Restore if dtDelete > dtAgo
+                    ReleaseComObject(oFolderItem);
                     continue;
                 }
 
@@ -111,7 +117,7 @@ namespace RecycleBinC {
                 var mdYN = DialogResult.OK;
                 if (Param.bUndelNewConfirm) {
                     mdYN = MsgBoxA.MBox(
-                        string.Format("{0}間未満前に削除した {1:#,0}{2}、{3} バイト を戻します。",
+                        string.Format("{0}間未満前に削除した {1:#,0}{2}、{3} を戻します。",
                             sAgo, iCountUndelete, Param.clText.BinItems,
                             sSizeString(ulBytesUndelete, SizeFmt.Lucid, iLucidDigit, Param.bSizeUnitB)),
                         MsgBoxA.MBBtns.OKCancel);

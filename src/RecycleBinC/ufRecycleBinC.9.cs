@@ -47,6 +47,7 @@ namespace RecycleBinC {
                 // chosen drive letters.
                 dynamic chTop = g1[0].ToString().ToUpper()[0];
                 if (sDrv.IndexOf(chTop) < 0) {
+                    ReleaseComObject(dr);
                     continue;
                 }
                 g1 = Path.Combine(g1, oRecycleBin.GetDetailsOf(dr, 0));// 元の場所＋名前
@@ -76,9 +77,9 @@ namespace RecycleBinC {
                     return ret;
                 });
                 int iLimit = (bUndelete == true) ? Param.iUndelLast : Param.iClearLast;
-                // Once the list holds iLimit entries, the last one in sort order is dropped. With
-                // iLimit 5, a fifth entry is removed right away, so at most 4 candidates remain.
-                if (lstin.Count >= iLimit) {
+                // Once the list holds more than iLimit entries, the last one in sort order is
+                // dropped, so at most iLimit candidates remain.
+                if (lstin.Count > iLimit) {
                     lstin.RemoveAt(lstin.Count - 1);
                 }
             }
@@ -189,11 +190,16 @@ namespace RecycleBinC {
                 dynamic g1 = oRecycleBin.GetDetailsOf(dr, 1);
                 dynamic chTop = g1[0].ToString().ToUpper()[0];
                 if (sDrv.IndexOf(chTop) < 0) {
+                    ReleaseComObject(dr);
                     continue;
                 }
                 g1 = Path.Combine(g1, oRecycleBin.GetDetailsOf(dr, 0));
                 dynamic i1 = oRecycleBin.GetDetailsOf(dr, 2);
                 if (!bParseBinDate(i1, out outdateDelete, "UndeleteOrClearLast()")) {
+                    ReleaseComObject(dr);
+                    ReleaseComObject(doc);
+                    oBrowse.Quit();
+                    ReleaseComObject(oBrowse);
                     return;
                 }
                 dynamic i2 = oRecycleBin.GetDetailsOf(dr, 5);

@@ -565,7 +565,10 @@ namespace RecycleBinC
 			}
 			else
 			{
-				oBmp = new Bitmap(oIcon.ToBitmap(), oSize);
+				using(Bitmap oIconBmp = oIcon.ToBitmap())
+				{
+					oBmp = new Bitmap(oIconBmp, oSize);
+				}
 			}
 
 			// Only icons loaded from external files are owned here and disposed; resource icons
@@ -669,226 +672,232 @@ namespace RecycleBinC
 			// Held while the watchers and dcInfo are rebuilt and totals recomputed, so other users
 			// of dcInfo never see a half-built state.
 			mDcInfo.WaitOne();
-
-			// Every call tears down all watchers and device notifications and rebuilds them for
-			// the current drive set, so drives that came or went are picked up.
-			DisposeWatcher();
-			UnregDeviceNotification();
-
-			// Totals are reset here because they are recomputed from dcInfo below; skipping this
-			// would double them on each query.
-			oBinAll.Info.uItems = 0;
-			oBinAll.Info.uSize = 0;
-			oBinAll.FreeSpace = 0;
-			oBinAll.DriveSize = 0;
-
-			lFreeMax = 0;
-			cFreeMax = '\0';
-
-			DateTime dtNow = DateTime.Now;
-			DriveInfo[] oaDrive = DriveInfo.GetDrives();
-
-			if(Param.eDriveMode == DriveMode.DriveAll)
+			try
 			{
-				for(int i = 0 ; i < oaDrive.Length ; ++i)
-				{
-					// oaDrive[i].RootDirectory.FullName が見つからなくなるケース
-					// CD-ROM、リムーバブルディスク
+				// Every call tears down all watchers and device notifications and rebuilds them for
+				// the current drive set, so drives that came or went are picked up.
+				DisposeWatcher();
+				UnregDeviceNotification();
 
-					QueryAndSetNotify(oaDrive[i]);
+				// Totals are reset here because they are recomputed from dcInfo below; skipping this
+				// would double them on each query.
+				oBinAll.Info.uItems = 0;
+				oBinAll.Info.uSize = 0;
+				oBinAll.FreeSpace = 0;
+				oBinAll.DriveSize = 0;
+
+				lFreeMax = 0;
+				cFreeMax = '\0';
+
+				DateTime dtNow = DateTime.Now;
+				DriveInfo[] oaDrive = DriveInfo.GetDrives();
+
+				if(Param.eDriveMode == DriveMode.DriveAll)
+				{
+					for(int i = 0 ; i < oaDrive.Length ; ++i)
+					{
+						// oaDrive[i].RootDirectory.FullName が見つからなくなるケース
+						// CD-ROM、リムーバブルディスク
+
+						QueryAndSetNotify(oaDrive[i]);
+					}
 				}
-			}
-			else if(Param.eDriveMode == DriveMode.DriveSpec)
-			{
-				foreach(string sDrive in Param.sDriveSpec.Split(','))
+				else if(Param.eDriveMode == DriveMode.DriveSpec)
 				{
-					// Only the first character of each comma-separated entry is used as the drive
-					// letter; an empty entry would throw here.
-					char c = sDrive[0];
-					bool bFind = false;
+					foreach(string sDrive in Param.sDriveSpec.Split(','))
+					{
+						// Only the first character of each comma-separated entry is used as the drive
+						// letter; an empty entry would throw here.
+						char c = sDrive[0];
+						bool bFind = false;
 
+						for(int i = 0 ; i < oaDrive.Length ; ++i)
+						{
+							DriveInfo oDrive = oaDrive[i];
+							if(oDrive.Name[0] == c)
+							{
+								bFind = true;
+								QueryAndSetNotify(oDrive);
+								break;
+							}
+						}
+
+						// With failure reporting on, a named drive that is not present still gets an
+						// entry, so the failure can be shown for it.
+						if(Param.bReportFail && ! bFind)
+						{
+							RecycleBinInfo oBin = new RecycleBinInfo();
+							oBin.hResult = cuDriveNotFound;
+							dcInfo[c] = oBin;
+						}
+					}
+				}
+				else if(Param.eDriveMode == DriveMode.DriveExcl)
+				{
 					for(int i = 0 ; i < oaDrive.Length ; ++i)
 					{
 						DriveInfo oDrive = oaDrive[i];
-						if(oDrive.Name[0] == c)
+
+						bool bFind = false;
+						foreach(string sDrive in Param.sDriveSpec.Split(','))
 						{
-							bFind = true;
-							QueryAndSetNotify(oDrive);
-							break;
-						}
-					}
-
-					// With failure reporting on, a named drive that is not present still gets an
-					// entry, so the failure can be shown for it.
-					if(Param.bReportFail && ! bFind)
-					{
-						RecycleBinInfo oBin = new RecycleBinInfo();
-						oBin.hResult = cuDriveNotFound;
-						dcInfo[c] = oBin;
-					}
-				}
-			}
-			else if(Param.eDriveMode == DriveMode.DriveExcl)
-			{
-				for(int i = 0 ; i < oaDrive.Length ; ++i)
-				{
-					DriveInfo oDrive = oaDrive[i];
-
-					bool bFind = false;
-					foreach(string sDrive in Param.sDriveSpec.Split(','))
-					{
-						if(oDrive.Name[0] == sDrive[0])
-						{
-							bFind = true;
-							break;
-						}
-					}
-
-					if( ! bFind)
-					{
-						QueryAndSetNotify(oDrive);
-					}
-				}
-			}
-
-			// Totals only count drives whose shell query succeeded; free space and drive size of
-			// -1 mark a failed read and are left out. cFreeMax tracks the drive with the most free
-			// space.
-			foreach(KeyValuePair<char, RecycleBinInfo> oKv in dcInfo)
-			{
-				RecycleBinInfo oBin = oKv.Value;
-
-				if(oBin.hResult == 0)
-				{
-					oBinAll.Info.uItems += oBin.Info.uItems;
-					oBinAll.Info.uSize += oBin.Info.uSize;
-				}
-
-				if(oBin.FreeSpace >= 0)
-				{
-					oBinAll.FreeSpace += oBin.FreeSpace;
-
-					if(oBin.FreeSpace > lFreeMax)
-					{
-						cFreeMax = oKv.Key;
-						lFreeMax = oBin.FreeSpace;
-					}
-				}
-
-				if(oBin.DriveSize >= 0)
-				{
-					oBinAll.DriveSize += oBin.DriveSize;
-				}
-			}
-
-			QueryDateDelete();
-			{
-				bool b = false;
-				if(Param.eIconNum != 0 && Param.bExistOld)
-				{
-					// The flag is set when the oldest deleted item across all drives is older than
-					// now minus the configured age. DateMax of MaxValue means no dated items, so
-					// no timer is armed.
-					DateTime dt1 = dtNow - tsExistOld;
-					b = oBinAll.DateMin < dt1;
-
-					if(!b && oBinAll.DateMin != DateTime.MaxValue)
-					{
-						tmExistOld.Stop();
-						// Time left until the oldest item crosses the age limit. Example: limit 30
-						// days, oldest item deleted 28 days ago, so the timer is set to 2 days.
-						double d = (tsExistOld - (dtNow - oBinAll.DateMin)).TotalMilliseconds;
-						// Clamps the wait to int.MaxValue ms (about 24.8 days) because
-						// Timer.Interval is an int; a remaining time of zero or less fires the
-						// tick handler at once instead of starting the timer.
-						int i = d > 0x7fffffff ? 0x7fffffff : (int)d;
-
-						if(i <= 0)
-						{
-							tmExistOld_Tick(tmExistOld, null);
-						}
-						else
-						{
-							tmExistOld.Interval = i;
-							tmExistOld.Start();
-						}
-					}
-				}
-
-                this.bExistOld = b;
-            }
-
-		    {
-                bool b = false;
-				if(Param.bExistSmall)
-				{
-					RecycleBinInfo oBin = null;
-					double d = Param.dExistSmall;
-
-					foreach(KeyValuePair<char, RecycleBinInfo> oKv in dcInfo)
-					{
-						oBin = oKv.Value;
-						if(oBin.hResult != 0) continue;
-
-						double dSizerBin = oBin.Info.uSize;
-
-						lock(oLock)
-						{
-							CBitBucketVolume oBitBu;
-							// Bins that delete immediately or have no capacity limit are skipped,
-							// since "nearly full" has no meaning for them.
-							if(dcBinSize.TryGetValue(oKv.Key, out oBitBu) && oBitBu.NukeOnDelete == 0 && oBitBu.MaxCapacity > 0)
+							if(oDrive.Name[0] == sDrive[0])
 							{
-								// MaxCapacity is in megabytes; converted to bytes to compare with
-								// the bin's used size.
-								double dMB = oBitBu.MaxCapacity * 1024.0 * 1024.0;
-								double dMB2 = dMB - dSizerBin;
+								bFind = true;
+								break;
+							}
+						}
 
-								// A negative setting is a fraction of the bin's maximum capacity,
-								// a positive one an absolute byte count. Example: MaxCapacity 1000
-								// MB, -0.1 means warn when less than 100 MB of bin space remains.
-								b = d < 0 ? dMB2 < dMB * -d : dMB2 < d;
+						if( ! bFind)
+						{
+							QueryAndSetNotify(oDrive);
+						}
+					}
+				}
 
-								if(b) break;
+				// Totals only count drives whose shell query succeeded; free space and drive size of
+				// -1 mark a failed read and are left out. cFreeMax tracks the drive with the most free
+				// space.
+				foreach(KeyValuePair<char, RecycleBinInfo> oKv in dcInfo)
+				{
+					RecycleBinInfo oBin = oKv.Value;
+
+					if(oBin.hResult == 0)
+					{
+						oBinAll.Info.uItems += oBin.Info.uItems;
+						oBinAll.Info.uSize += oBin.Info.uSize;
+					}
+
+					if(oBin.FreeSpace >= 0)
+					{
+						oBinAll.FreeSpace += oBin.FreeSpace;
+
+						if(oBin.FreeSpace > lFreeMax)
+						{
+							cFreeMax = oKv.Key;
+							lFreeMax = oBin.FreeSpace;
+						}
+					}
+
+					if(oBin.DriveSize >= 0)
+					{
+						oBinAll.DriveSize += oBin.DriveSize;
+					}
+				}
+
+				QueryDateDelete();
+				{
+					bool b = false;
+					if(Param.eIconNum != 0 && Param.bExistOld)
+					{
+						// The flag is set when the oldest deleted item across all drives is older than
+						// now minus the configured age. DateMax of MaxValue means no dated items, so
+						// no timer is armed.
+						DateTime dt1 = dtNow - tsExistOld;
+						b = oBinAll.DateMin < dt1;
+
+						if(!b && oBinAll.DateMin != DateTime.MaxValue)
+						{
+							tmExistOld.Stop();
+							// Time left until the oldest item crosses the age limit. Example: limit 30
+							// days, oldest item deleted 28 days ago, so the timer is set to 2 days.
+							double d = (tsExistOld - (dtNow - oBinAll.DateMin)).TotalMilliseconds;
+							// Clamps the wait to int.MaxValue ms (about 24.8 days) because
+							// Timer.Interval is an int; a remaining time of zero or less fires the
+							// tick handler at once instead of starting the timer.
+							int i = d > 0x7fffffff ? 0x7fffffff : (int)d;
+
+							if(i <= 0)
+							{
+								tmExistOld_Tick(tmExistOld, null);
+							}
+							else
+							{
+								tmExistOld.Interval = i;
+								tmExistOld.Start();
 							}
 						}
 					}
-				}
 
-				bExistSmall = b;
-			}
+	                this.bExistOld = b;
+	            }
 
-			{
-				bool b = false;
-				if(Param.bExistFree)
-				{
-					RecycleBinInfo oBin = null;
-					double d = Param.dExistFree;
-
-					foreach(KeyValuePair<char, RecycleBinInfo> oKv in dcInfo)
+			    {
+	                bool b = false;
+					if(Param.bExistSmall)
 					{
-						oBin = oKv.Value;
-						if(oBin.hResult != 0) continue;
+						RecycleBinInfo oBin = null;
+						double d = Param.dExistSmall;
 
-						long lDrive = oBin.DriveSize;
-						double dFrdBin = oBin.FreeSpace;
+						foreach(KeyValuePair<char, RecycleBinInfo> oKv in dcInfo)
+						{
+							oBin = oKv.Value;
+							if(oBin.hResult != 0) continue;
 
-						// Same sign rule as the small-bin check: negative is a fraction of drive
-						// size, positive an absolute byte count. Drives whose query failed are
-						// skipped.
-						b = d < 0 ? dFrdBin < (lDrive * -d) : dFrdBin < d;
+							double dSizerBin = oBin.Info.uSize;
 
-						if(b) break;
+							lock(oLock)
+							{
+								CBitBucketVolume oBitBu;
+								// Bins that delete immediately or have no capacity limit are skipped,
+								// since "nearly full" has no meaning for them.
+								if(dcBinSize.TryGetValue(oKv.Key, out oBitBu) && oBitBu.NukeOnDelete == 0 && oBitBu.MaxCapacity > 0)
+								{
+									// MaxCapacity is in megabytes; converted to bytes to compare with
+									// the bin's used size.
+									double dMB = oBitBu.MaxCapacity * 1024.0 * 1024.0;
+									double dMB2 = dMB - dSizerBin;
+
+									// A negative setting is a fraction of the bin's maximum capacity,
+									// a positive one an absolute byte count. Example: MaxCapacity 1000
+									// MB, -0.1 means warn when less than 100 MB of bin space remains.
+									b = d < 0 ? dMB2 < dMB * -d : dMB2 < d;
+
+									if(b) break;
+								}
+							}
+						}
 					}
+
+					bExistSmall = b;
 				}
 
-				bExistFree = b;
+				{
+					bool b = false;
+					if(Param.bExistFree)
+					{
+						RecycleBinInfo oBin = null;
+						double d = Param.dExistFree;
+
+						foreach(KeyValuePair<char, RecycleBinInfo> oKv in dcInfo)
+						{
+							oBin = oKv.Value;
+							if(oBin.hResult != 0) continue;
+
+							long lDrive = oBin.DriveSize;
+							double dFrdBin = oBin.FreeSpace;
+
+							// Same sign rule as the small-bin check: negative is a fraction of drive
+							// size, positive an absolute byte count. Drives whose query failed are
+							// skipped.
+							b = d < 0 ? dFrdBin < (lDrive * -d) : dFrdBin < d;
+
+							if(b) break;
+						}
+					}
+
+					bExistFree = b;
+				}
+
+				dtQueryLast = DateTime.Now;
+				Param.uDefectVal[0]++;
 			}
-
-			dtQueryLast = DateTime.Now;
-			Param.uDefectVal[0]++;
-
-			mDcInfo.ReleaseMutex();
+			finally
+			{
+				// Also when the query throws, so that later queries are not locked out.
+				mDcInfo.ReleaseMutex();
+				System.Threading.Interlocked.Exchange(ref iQueryAndSetNotify, 0);
+			}
 
 			// Restarting an enabled recovery timer postpones its next tick by a full interval
 			// after each successful query.
@@ -897,8 +906,6 @@ namespace RecycleBinC
 				tmRecover.Stop();
 				tmRecover.Start();
 			}
-
-			System.Threading.Interlocked.Exchange(ref iQueryAndSetNotify, 0);
 		}
 
 		private void QueryAndSetNotify(DriveInfo oDrive)

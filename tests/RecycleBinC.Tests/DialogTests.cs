@@ -115,6 +115,15 @@ namespace RecycleBinC.Tests
 			});
 			App.Do(() => App.Call(Settings, "btColor_Click", button, EventArgs.Empty));
 			Assert.Equal(Color.Blue.ToArgb(), App.Get(() => button.ForeColor.ToArgb()));
+			// The info colour of the window mode comes back after the desktop mode was chosen.
+			var info = Control<Button>("btInfoColor");
+			App.Do(() => {
+				Settings.cxInfoDesktop.CheckState = CheckState.Unchecked;
+				info.ForeColor = Color.Red;
+				Settings.cxInfoDesktop.CheckState = CheckState.Checked;
+				Settings.cxInfoDesktop.CheckState = CheckState.Unchecked;
+			});
+			Assert.Equal(Color.Red.ToArgb(), App.Get(() => info.ForeColor.ToArgb()));
 			App.Do(() => Settings.btCancel_Click(null, EventArgs.Empty));
 		}
 
@@ -129,6 +138,14 @@ namespace RecycleBinC.Tests
 			Assert.True(AboutC.Visible);
 			Assert.Contains("Version: 2.12.0.0, Configuration: Release", App.Get(() => AboutC.About.laFixed.Text));
 			Assert.Contains("Process ID: ", App.Get(() => AboutC.About.laVar.Text));
+			// An update reads the process's figures again.
+			Func<int> threads = () => int.Parse(System.Text.RegularExpressions.Regex.Match(App.Get(() => AboutC.About.laVar.Text), @"Threads: ([\d,]+)").Groups[1].Value.Replace(",", ""));
+			int before = threads();
+			var release = new System.Threading.ManualResetEvent(false);
+			for (int i = 0; i < 5; i++) new System.Threading.Thread(() => release.WaitOne()) { IsBackground = true }.Start();
+			App.Do(() => AboutC.About.UpdateValue());
+			release.Set();
+			Assert.True(threads() > before);
 			// Its menu: periodic update on and off.
 			int interval = AboutC.Interval;
 			App.Do(() => {

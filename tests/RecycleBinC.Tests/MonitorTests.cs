@@ -26,6 +26,25 @@ namespace RecycleBinC.Tests
 		}
 
 		[Fact]
+		public void AQueryThatFailsDoesNotStopTheNextOnes()
+		{
+			Bin.Clear();
+			var mode = Param.eDriveMode;
+			string spec = Param.sDriveSpec;
+			Param.eDriveMode = DriveMode.DriveSpec;
+			Param.sDriveSpec = ",C";
+			try {
+				Assert.ThrowsAny<Exception>(() => App.Do(() => App.Form.QueryAndSetNotify()));
+			} finally {
+				Param.eDriveMode = mode;
+				Param.sDriveSpec = spec;
+			}
+			Bin.Add("/tmp/rbc-test/a.txt", 100, DateTime.Now);
+			App.Do(() => App.Form.QueryAndSetNotify());
+			Assert.Equal(1UL, App.Field<RecycleBinInfo>(App.Form, "oBinAll").Info.uItems);
+		}
+
+		[Fact]
 		public void InfoWindowShowsTheBinAndHidesAfterItsTime()
 		{
 			Bin.Clear();

@@ -60,6 +60,9 @@ namespace RecycleBinC.Tests
 			Assert.False(Param.bMenuTestAndNormalize(true, ref s, true));
 			s = "5 x";
 			Assert.False(Param.bMenuTestAndNormalize(true, ref s, false));
+			// A voiced kana takes two half-width characters, and two of them make one again.
+			Assert.Equal("ｶﾞ1", Util.sZenToHan("ガ１"));
+			Assert.Equal("ガ", Util.sHanToZen("ｶﾞ"));
 		}
 
 		[Fact]

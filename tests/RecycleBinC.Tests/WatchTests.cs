@@ -52,6 +52,13 @@ namespace RecycleBinC.Tests
 			// Excluding C leaves nothing.
 			RecycleBinSize.GetBinSize(true, "C", sizes);
 			Assert.Empty(sizes);
+			// The watch of the sizes starts again after it was stopped.
+			var watcher = typeof(RecycleBinSize).GetField("oThread", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+			App.Do(() => App.Form.QuerySizeAndSetNotify());
+			RecycleBinSize.StopUpdateWhenChanged();
+			Assert.True(((System.Threading.Thread)watcher.GetValue(null)).Join(10000));
+			App.Do(() => App.Form.QuerySizeAndSetNotify());
+			Assert.True(((System.Threading.Thread)watcher.GetValue(null)).IsAlive);
 		}
 
 		[Fact]
@@ -72,6 +79,17 @@ namespace RecycleBinC.Tests
 			Assert.Equal(key, App.Get(() => App.Form.BackColor));
 			Assert.Equal(key, oFreeIcon.oTranspKey);
 			App.HideFreeIcon();
+			// With the cursor asked for while it is hidden, the screen is still captured.
+			using (var shot = Library.Util.CaptureWindow(new Rectangle(600, 500, 32, 32), true, out string error))
+				Assert.NotNull(shot);
+			// Icon pixels in the top rows of the sample are left out of the background colour.
+			using (var sample = new Bitmap(32, 32)) {
+				using (var g = Graphics.FromImage(sample)) {
+					g.Clear(Color.Blue);
+					g.FillRectangle(Brushes.Red, 0, 0, 32, 10);
+				}
+				Assert.Equal(Color.Blue.ToArgb(), App.Get(() => (Color)App.Call(App.Form, "oGetBackColor", sample)).ToArgb());
+			}
 		}
 
 		[Fact]
@@ -120,11 +138,20 @@ namespace RecycleBinC.Tests
 		public void DpiChangeAsksToRestart()
 		{
 			int raw = RecycleBinC.DpiRaw;
+			var desktop = Param.eInfoDesktop;
 			RecycleBinC.DpiRaw = 120;
+			Param.eInfoDesktop = EInfo.Desktop;
 			App.Answer(DialogResult.Cancel);
-			App.Do(() => App.Form.SystemEventsDisplaySettingsChanged(null, null));
+			App.Do(() => App.Form.UpdateUfInfoView(false));
 			RecycleBinC.DpiRaw = raw;
+			Param.eInfoDesktop = desktop;
 			Assert.StartsWith("ディスプレーの DPI（設定）変更を検知しました。", App.LastMessage);
+			// Without the restart, the info is still updated afterwards.
+			Bin.Clear();
+			Bin.Add("/tmp/rbc-test/a.txt", 10, DateTime.Now);
+			typeof(ufInfo).GetField("sInfo", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ufRecycleBinC.oUfInfo, "");
+			App.Do(() => { App.Form.QueryAndSetNotify(); App.Form.UpdateUfInfoView(false); });
+			Assert.Contains("1 項目", App.Field<string>(ufRecycleBinC.oUfInfo, "sInfo"));
 		}
 
 		[Fact]
