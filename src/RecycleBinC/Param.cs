@@ -132,7 +132,7 @@ internal static class Param {
 	internal static bool bMenuWithSize = true;
 	internal static bool bMenuExDigit = false;
 	internal static CheckState eMenuAll = CheckState.Indeterminate;
-	internal static CheckState bShowRemain = CheckState.Indeterminate;
+	internal static CheckState eShowRemain = CheckState.Indeterminate;
 	internal static bool bPercent = false;
 	internal static FormBorderStyle eInfoStyle = FormBorderStyle.Sizable;
 	internal static CheckState eInfoBorder = CheckState.Checked;
@@ -459,7 +459,7 @@ internal static class Param {
 			if( !bCnvFromStr<bool>( saVal[i++], ref bReportFail ) ) return false;
 			if( !bCnvFromStr<bool>( saVal[i++], ref bPriorityUse ) ) return false;
 			if( !bCnvFromStr<bool>( saVal[i++], ref bNotConfirm ) ) return false;
-			if( !bCnvFromStr<CheckState>( saVal[i++], ref bShowRemain ) ) return false;
+			if( !bCnvFromStr<CheckState>( saVal[i++], ref eShowRemain ) ) return false;
 			if( !bCnvFromStr<bool>( saVal[i++], ref bPercent ) ) return false;
 			if( !bCnvFromStr<bool>( saVal[i++], ref bAutoTransp ) ) return false;
 		}
@@ -1043,7 +1043,7 @@ internal static class Param {
 			, bReportFail
 			, bPriorityUse
 			, bNotConfirm
-			, bShowRemain
+			, eShowRemain
 			, bPercent
 			, bAutoTransp
 		));

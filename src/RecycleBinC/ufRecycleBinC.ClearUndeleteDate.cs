@@ -125,7 +125,7 @@ public partial class ufRecycleBinC
                                             sAgo + (bNew ? "間未満" : "以上前"),
                                             iC,
                                             Param.clText.BinItems,
-                                            sSizeString(cbSx, SizeFmt.Lucid, iLucidDigit, Param.bSizeUnitB))
+                                            sSizeString(cbSx, SizeFmt.Lucid, iMenuLucidDigit, Param.bSizeUnitB))
                                        , MsgBoxA.MBBtns.OKCancel) == DialogResult.OK;
                 if (bYes)
                     Items.SelectedItems().InvokeVerbEx("Undelete");

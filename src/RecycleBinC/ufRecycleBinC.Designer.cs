@@ -65,7 +65,7 @@ namespace RecycleBinC
 			pbIcon = new PictureBox();
 			tmRecover = new System.Windows.Forms.Timer(components);
 			tmExistOld = new System.Windows.Forms.Timer(components);
-			AgoTimer = new System.Windows.Forms.Timer(components);
+			tmAgo = new System.Windows.Forms.Timer(components);
 			tmWallPaper = new System.Windows.Forms.Timer(components);
 			tmTransp = new System.Windows.Forms.Timer(components);
 			tmProcDt = new System.Windows.Forms.Timer(components);
@@ -118,11 +118,11 @@ namespace RecycleBinC
 			pbIcon.MouseMove += pbIcon_MouseMove;
 			pbIcon.MouseUp += pbIcon_MouseUp;
 			//
-			// tmRecover, tmExistOld, AgoTimer, tmWallPaper, tmTransp, tmProcDt
+			// tmRecover, tmExistOld, tmAgo, tmWallPaper, tmTransp, tmProcDt
 			//
 			tmRecover.Tick += tmRecover_Tick;
 			tmExistOld.Tick += tmExistOld_Tick;
-			AgoTimer.Tick += tmAgo_Tick;
+			tmAgo.Tick += tmAgo_Tick;
 			tmWallPaper.Tick += tmWallPaper_Tick;
 			tmTransp.Tick += tmTransp_Tick;
 			tmProcDt.Interval = 3000;

@@ -374,7 +374,7 @@ namespace RecycleBinC
         /// </summary>
         internal void StartAgoTimer(bool bCheck)
         {
-            if (AgoTimer.Enabled)
+            if (tmAgo.Enabled)
             {
                 return;
             }
@@ -391,7 +391,7 @@ namespace RecycleBinC
                     }
                 }
             }
-            AgoTimerMutex.WaitOne();
+            mTmAgo.WaitOne();
             DateTime dtNow = DateTime.Now;
             // Truncating to the minute and adding one minute gives the delay. For example, at
             // 12:00:59.950 the gap is 50 ms, which the floor below raises to 100 ms.
@@ -402,9 +402,9 @@ namespace RecycleBinC
             {
                 iTm = 100;
             }
-            AgoTimer.Interval = iTm;
-            AgoTimer.Start();
-            AgoTimerMutex.ReleaseMutex();
+            tmAgo.Interval = iTm;
+            tmAgo.Start();
+            mTmAgo.ReleaseMutex();
         }
 
         /// <summary>
@@ -413,9 +413,9 @@ namespace RecycleBinC
         /// </summary>
         void tmAgo_Tick(object sender, EventArgs e)
         {
-            AgoTimerMutex.WaitOne();
-            AgoTimer.Stop();
-            AgoTimerMutex.ReleaseMutex();
+            mTmAgo.WaitOne();
+            tmAgo.Stop();
+            mTmAgo.ReleaseMutex();
             bool bInfo = oUfInfo.Visible && (bDateFormatAgo || Param.clSpace.eShow != CheckState.Unchecked);
             bool bIcon = (Param.bNotifyIcon && (int)Param.eIconNum >= 16 && (int)Param.eIconNum <= 21)
                         || (Param.bFreeIcon && (int)oFreeIcon.eIconNum >= 16 && (int)oFreeIcon.eIconNum <= 21);

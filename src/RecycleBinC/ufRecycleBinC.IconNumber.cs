@@ -294,8 +294,8 @@ namespace RecycleBinC {
             if (oUfInfo.tmHide.Enabled) {
                 oUfInfo.tmHide.Stop();
             }
-            if (AgoTimer.Enabled) {
-                AgoTimer.Stop();
+            if (tmAgo.Enabled) {
+                tmAgo.Stop();
             }
             // The tray icon is hidden before the icons and bitmaps behind it are disposed.
             niIcon.Visible = false;

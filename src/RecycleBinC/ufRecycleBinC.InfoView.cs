@@ -136,7 +136,7 @@ namespace RecycleBinC
             }
 
             foreach (char cDrive in sDrives)
-                bEmptyRecyceBin(cDrive + ":\\", true);
+                bEmptyRecycleBin(cDrive + ":\\", true);
         }
 
         bool bEmptyRecycleBin()
@@ -145,13 +145,13 @@ namespace RecycleBinC
             return bEmptyRecycleBin("", false, false, false);
         }
 
-        bool bEmptyRecyceBin(string sDrive)
+        bool bEmptyRecycleBin(string sDrive)
         {
             // vis: ユーザーインターフェイスでファイル操作進行状況ダイアログボックスを表示します。
             return bEmptyRecycleBin(sDrive, false, false, false);
         }
 
-        bool bEmptyRecyceBin(string sDrive, bool bNoConfirm)
+        bool bEmptyRecycleBin(string sDrive, bool bNoConfirm)
         {
             // vis: ユーザーインターフェイスでファイル操作進行状況ダイアログボックスを表示します。
             return bEmptyRecycleBin(sDrive, bNoConfirm, false, false);
@@ -186,7 +186,7 @@ namespace RecycleBinC
         {
             // This must run before notification registration, as the existing comment says. The
             // size query sets up the state that the registration below relies on.
-            if (Param.bShowRemain != 0 || bNumRemain())      // bSetNotifyRecycle より前にする。
+            if (Param.eShowRemain != 0 || bNumRemain())      // bSetNotifyRecycle より前にする。
                 QuerySizeAndSetNotify();
 
             // 同じものがあるといけないので dispose しておく。
@@ -262,7 +262,7 @@ namespace RecycleBinC
                 if (info.hResult == 0) {
                     if (Param.bBinEach) {
                         sbInfo.AppendFormat("{0}{1}{2}", kvp.Key, Param.clText.DriveSpec, sItemsAndSize(info.Info.uItems, info.Info.uSize, iColumns));
-                        if (Param.bShowRemain != 0) {
+                        if (Param.eShowRemain != 0) {
                             lock (oLock) {
                                 CBitBucketVolume oBin;
                                 if (dcBinSize.TryGetValue(kvp.Key, out oBin))
@@ -344,7 +344,7 @@ namespace RecycleBinC
                 if (Param.eDateFmt != DateFmt.None && oBinAll.Info.uItems != 0)
                     sbInfo.Append(sDateDelete(oBinAll.DateMin, oBinAll.DateMax)).Append('\n');
 
-                if (Param.bShowRemain == CheckState.Checked) {
+                if (Param.eShowRemain == CheckState.Checked) {
                     foreach (KeyValuePair<char, RecycleBinInfo> kvp in dcInfo) {
                         info = kvp.Value;
                         if (info.hResult == 0) {

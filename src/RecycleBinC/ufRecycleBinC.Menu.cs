@@ -189,19 +189,19 @@ namespace RecycleBinC {
 
       bool bSeparatorWait = false;
 
-      foreach (CtMenu eaMenu in Param.eaMenu) {
+      foreach (CtMenu eMenu in Param.eaMenu) {
 
         // Help is always processed, even when not selected, because its own case decides from the
         // two entries after it whether help and about appear.
-        if (bAll || Param.baMenu[(int)eaMenu] || eaMenu == CtMenu.Help) {
+        if (bAll || Param.baMenu[(int)eMenu] || eMenu == CtMenu.Help) {
 
     #region Same Code
 
           if (bSeparatorWait) {
             // In show-all mode a separator is held back while the next item still falls in the
             // undelete-to-clear-first range, so that group stays together.
-            if ((int)eaMenu <  (int)CtMenu.UndelOld ||
-                (int)eaMenu >  (int)CtMenu.ClearFirst) {
+            if (eMenu < CtMenu.UndelOld ||
+                eMenu > CtMenu.ClearFirst) {
               ctMenu.Items.Add(new ToolStripSeparator());
               bSeparatorWait = false;
             }
@@ -209,19 +209,19 @@ namespace RecycleBinC {
 
           // saMenu holds two strings per menu entry; the odd slot is the picture or accelerator
           // for that entry.
-          string sPicture = saMenu[(int)eaMenu * 2 + 1];
+          string sPicture = saMenu[(int)eMenu * 2 + 1];
 
   #endregion
 
   #region Item
 
-          switch (eaMenu) {
+          switch (eMenu) {
             case CtMenu.Open:
               Util.AddMenuItem(ctMenu, ufRecycleBinC.csMenuOpen, sPicture, false, false, false, !bRecyBinDisabled);
               break;
             case CtMenu.ClearOld:
             case CtMenu.UndelOld:
-              sBuf = (eaMenu == CtMenu.ClearOld ? ufRecycleBinC.csMenuClearOld : ufRecycleBinC.csMenuUndelOld);
+              sBuf = (eMenu == CtMenu.ClearOld ? ufRecycleBinC.csMenuClearOld : ufRecycleBinC.csMenuUndelOld);
               oMenu = Util.AddMenuItem(ctMenu, sBuf, sPicture, ufRecycleBinC.csTagClearOld, false, false, false, bEnable);
               // In size-only mode only the top item is needed, so the submenu and its handler are
               // skipped.
@@ -237,7 +237,7 @@ namespace RecycleBinC {
                 int iAgo = sAgo.Length - 1;
                 sBuf = sAgo.Substring(0, iAgo) + " " + sAgo.Substring(iAgo) + "間以上前";
                 string sAcc = cAccelKey(EnumAcc.NumberAlpha, ref iAccCnt).ToString();
-                string sTag2 = (eaMenu == CtMenu.ClearOld   ? ufRecycleBinC.csTagClearOld : ufRecycleBinC.csTagUndelOld) + " " + sAgo;
+                string sTag2 = (eMenu == CtMenu.ClearOld   ? ufRecycleBinC.csTagClearOld : ufRecycleBinC.csTagUndelOld) + " " + sAgo;
                 AddMenuItems(null, oMenu, sTag2, sBuf, sAcc, "から " + sBuf, ref iAccCntSep, false, iAccCntMain++, false);
               }
               break;
@@ -248,7 +248,7 @@ namespace RecycleBinC {
 
             case CtMenu.ClearNew:
             case CtMenu.UndelNew:
-              sBuf = (eaMenu == CtMenu.ClearNew ? ufRecycleBinC.csMenuClearNew : "新しい削除を戻す");
+              sBuf = (eMenu == CtMenu.ClearNew ? ufRecycleBinC.csMenuClearNew : "新しい削除を戻す");
               oMenu = Util.AddMenuItem(ctMenu, sBuf, sPicture, ufRecycleBinC.csTagUndelNew, false, false, false, bEnable);
               if (bForSize) { break; }
 
@@ -264,7 +264,7 @@ namespace RecycleBinC {
                 int iAgo = sAgo.Length - 1;
                 sBuf = sAgo.Substring(0, iAgo) + " " + sAgo.Substring(iAgo) + "間未満";
                 string sAcc = cAccelKey(EnumAcc.NumberAlpha, ref iAccCnt).ToString();
-                string sTag2 = (eaMenu == CtMenu.ClearNew ? ufRecycleBinC.csTagClearNew : ufRecycleBinC.csTagUndelNew) + " " + sAgo;
+                string sTag2 = (eMenu == CtMenu.ClearNew ? ufRecycleBinC.csTagClearNew : ufRecycleBinC.csTagUndelNew) + " " + sAgo;
                 AddMenuItems(null, oMenu, sTag2, sBuf, sAcc, "から " + sBuf, ref iAccCntSep, true, iAccCntMain, bForSize);
               }
               break;
@@ -536,7 +536,7 @@ namespace RecycleBinC {
             }
           }
           if (uItems != 0 && Param.bMenuWithSize == true) {
-            string sBit = sSizeString(uSize, SizeFmt.Lucid, iLucidDigit, Param.bSizeUnitB);
+            string sBit = sSizeString(uSize, SizeFmt.Lucid, iMenuLucidDigit, Param.bSizeUnitB);
             sBuf = string.Format(Param.bMenuWithSize ? "{0} {1:#,0}{2}、{3}" : "{0} {1:#,0}{2}",
             sMain, uItems, Param.clText.BinItems, sBit);
           }
@@ -600,7 +600,7 @@ namespace RecycleBinC {
               uSize = oBinAll.Info.uSize;
             }
             if (uItems != 0 && Param.bMenuWithSize) {
-              string sBit = Param.bMenuWithSize ? sSizeString(uSize, SizeFmt.Lucid, iLucidDigit, Param.bSizeUnitB) : null;
+              string sBit = Param.bMenuWithSize ? sSizeString(uSize, SizeFmt.Lucid, iMenuLucidDigit, Param.bSizeUnitB) : null;
               sMainA = string.Format(Param.bMenuWithSize ? "{0} {1:#,0}{2}、{3}" : "{0} {1:#,0}{2}",
                 ufRecycleBinC.csMenuAllDrive, uItems, Param.clText.BinItems, sBit);
             }
@@ -656,7 +656,7 @@ namespace RecycleBinC {
                   }
                 }
                 if (uItems != 0 && Param.bMenuWithSize) {
-                  string sBit = Param.bMenuWithSize ? sSizeString(uSize, SizeFmt.Lucid, iLucidDigit, Param.bSizeUnitB) : null;
+                  string sBit = Param.bMenuWithSize ? sSizeString(uSize, SizeFmt.Lucid, iMenuLucidDigit, Param.bSizeUnitB) : null;
                   sbBuf.AppendFormat("{0,6:#,0}{1}、{2}", uItems, Param.clText.BinItems, sBit);
                 }
                 else {

@@ -427,7 +427,7 @@ namespace RecycleBinC
                     break;
                 case UserPreferenceCategory.General:
                 case UserPreferenceCategory.Desktop:
-                    RestarTmWallPaper();
+                    RestartTmWallPaper();
                     break;
             }
         }
@@ -519,7 +519,7 @@ namespace RecycleBinC
                 oFswWallPaper.EnableRaisingEvents = false;
                 return;
             }
-            RestarTmWallPaper();
+            RestartTmWallPaper();
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace RecycleBinC
             oFswWallPaper.EnableRaisingEvents = true;
         }
 
-        private void StartWatchWallPapaer()
+        private void StartWatchWallPaper()
         {
             SystemEvents.UserPreferenceChanged += new UserPreferenceChangedEventHandler(UserPreferenceChanged);
             oFswWallPaper = new FileSystemWatcher();
@@ -582,14 +582,14 @@ namespace RecycleBinC
                 return;
             UpdateWallPaperPath();
             if (((Param.eInfoDesktop & EInfo.Desktop) != 0) && (sWallPaper != null))
-                RestarTmWallPaper();
+                RestartTmWallPaper();
         }
 
         /// <summary>
         /// Stop then Start restarts the interval, so a burst of change events leads to one delayed
         /// reaction.
         /// </summary>
-        private void RestarTmWallPaper()
+        private void RestartTmWallPaper()
         {
             tmWallPaper.Stop();
             tmWallPaper.Start();

@@ -119,7 +119,7 @@ namespace RecycleBinC {
                     mdYN = MsgBoxA.MBox(
                         string.Format("{0}間未満前に削除した {1:#,0}{2}、{3} を戻します。",
                             sAgo, iCountUndelete, Param.clText.BinItems,
-                            sSizeString(ulBytesUndelete, SizeFmt.Lucid, iLucidDigit, Param.bSizeUnitB)),
+                            sSizeString(ulBytesUndelete, SizeFmt.Lucid, iMenuLucidDigit, Param.bSizeUnitB)),
                         MsgBoxA.MBBtns.OKCancel);
                 }
                 if (mdYN == DialogResult.OK) {

@@ -118,7 +118,7 @@ namespace RecycleBinC
 		internal static bool bDateFormatAgo;
 		
 		internal static Bitmap[] oaIconBmp;
-		internal static int iLucidDigit = 0;
+		internal static int iMenuLucidDigit = 0;
 		internal static bool bMouseEnter = false;
 		internal static EClick[] eaClick;
 		internal static EClick[] eaInfoClick;
@@ -164,7 +164,7 @@ namespace RecycleBinC
 		private Point oMousePoint = new Point(0, 0);
 		private Point oCursorPoint = new Point(0, 0);
 
-		internal Mutex AgoTimerMutex = new Mutex();
+		internal Mutex mTmAgo = new Mutex();
 		private object oSourceControl;
 		private string sOverWinFree, sOverWinInfo;
 		private Bitmap oBmpPixcel = new Bitmap(1, 1);
@@ -181,7 +181,7 @@ namespace RecycleBinC
 		internal System.Windows.Forms.PictureBox pbIcon;
 		internal System.Windows.Forms.Timer tmRecover;
 		internal System.Windows.Forms.Timer tmExistOld;
-		private System.Windows.Forms.Timer AgoTimer;
+		private System.Windows.Forms.Timer tmAgo;
 		private System.Windows.Forms.ToolStripMenuItem dummyToolStripMenuItem;
 		private System.Windows.Forms.Timer tmWallPaper;
 		private System.Windows.Forms.Timer tmTransp;
@@ -198,7 +198,7 @@ namespace RecycleBinC
 			MsgBoxA.MBTitleDefault = sMyName;
 
 			PrepareDpi();
-			iLucidDigit = Param.bMenuExDigit ? 2 : 1;
+			iMenuLucidDigit = Param.bMenuExDigit ? 2 : 1;
 			saDateUnit = new string[]{ Param.clText.Month, Param.clText.Day, 
 				Param.clText.Hour, Param.clText.Minute, Param.clText.Second };
 
@@ -281,7 +281,7 @@ namespace RecycleBinC
 				}
 			}
 
-			StartWatchWallPapaer();
+			StartWatchWallPaper();
 			sTitleDrive = sGetTitleDrive();
 
 			oUfInfo = new ufInfo();
@@ -289,7 +289,7 @@ namespace RecycleBinC
 
 			QueryAndSetNotify();
 
-			if(Param.bShowRemain != CheckState.Unchecked || bNumRemain())
+			if(Param.eShowRemain != CheckState.Unchecked || bNumRemain())
 			{
 				QuerySizeAndSetNotify();
 			}

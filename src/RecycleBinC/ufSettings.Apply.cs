@@ -200,7 +200,7 @@ namespace RecycleBinC
             Param.bReportFail = this.cxReportFail.Checked;
             Param.bPriorityUse = this.cxPriorityUse.Checked;
             Param.bShowSize = this.cxShowSize.Checked;
-            Param.bShowRemain = this.cxShowRemain.CheckState;
+            Param.eShowRemain = this.cxShowRemain.CheckState;
             Param.bPercent = this.cxPercent.Checked;
             Param.bAutoTransp = this.cxAutoTransp.Checked;
             Param.bNotifyIcon = this.cxIcon.Checked;
@@ -463,7 +463,7 @@ namespace RecycleBinC
             Param.bMenuShallow = this.cxMenuShallow.Checked;
             Param.bMenuWithSize = this.cxMenuWithSize.Checked;
             Param.bMenuExDigit = this.cxMenuExDigit.Checked;
-            ufRecycleBinC.iLucidDigit = ( Param.bMenuExDigit ) ? 2 : 1;
+            ufRecycleBinC.iMenuLucidDigit = ( Param.bMenuExDigit ) ? 2 : 1;
             Param.bMenuNewReverse = this.cxNewReverse.Checked;
             Param.eMenuAll = this.cxMenuAll.CheckState;
 
@@ -501,7 +501,7 @@ namespace RecycleBinC
                 oUfRecyBin.ShNotifyRegister(Param.bPriorityUse);
             if ((Param.eIconNum == IconNum.None) && (oFreeIcon.eIconNum == IconNum.None))
                 oUfRecyBin.tmExistOld.Stop();
-            if ((Param.bShowRemain != CheckState.Unchecked) || ufRecycleBinC.bNumRemain())
+            if ((Param.eShowRemain != CheckState.Unchecked) || ufRecycleBinC.bNumRemain())
                 oUfRecyBin.QuerySizeAndSetNotify();
             else	//	ufRecyBin.uGetSizeAndSetNotify()から実行しても、このタイミングでは中状態が未だRecyListView中扱いで止まらない
                 RecycleBinSize.StopUpdateWhenChanged();	//	このタイミング→ufRecyBin.uGetSizeAndSetNotifyを再呼出し する際にw30hとw01hで止まらないようにする

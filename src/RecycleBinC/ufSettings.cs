@@ -308,7 +308,7 @@ namespace RecycleBinC {
 				cxPriorityUse.Enabled = false;
 			}
 			if (!RecycleBinC.bLeastWindows7) {
-				Param.bShowRemain = CheckState.Unchecked;
+				Param.eShowRemain = CheckState.Unchecked;
 				cxShowRemain.Enabled = false;
 				// A non-null Tag marks the box as permanently disabled. OpenSettings re-enables
 				// the box only while Tag is null.
@@ -367,7 +367,7 @@ namespace RecycleBinC {
 			cxReportFail.Enabled = cxBinEach.Checked;
 			cxPriorityUse.Checked = Param.bPriorityUse;
 			cxShowSize.Checked = Param.bShowSize;
-			cxShowRemain.CheckState = Param.bShowRemain;
+			cxShowRemain.CheckState = Param.eShowRemain;
 			cxShowRemain.Enabled = cxShowRemain.Tag == null;
 			cxPercent.Checked = Param.bPercent;
 			cxAutoTransp.Checked = Param.bAutoTransp;

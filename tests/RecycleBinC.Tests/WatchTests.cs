@@ -23,7 +23,7 @@ namespace RecycleBinC.Tests
 			Bin.Clear();
 			Bin.Add("/tmp/rbc-test/a.txt", 10, DateTime.Now.AddMinutes(-3));
 			App.Do(() => { App.Form.ShowInfoResetHideTimer(); });
-			var timer = App.Field<System.Windows.Forms.Timer>(App.Form, "AgoTimer");
+			var timer = App.Field<System.Windows.Forms.Timer>(App.Form, "tmAgo");
 			Assert.True(App.Get(() => timer.Enabled));
 			Assert.InRange(App.Get(() => timer.Interval), 100, 60000);
 			App.Do(() => ufRecycleBinC.oUfInfo.Hide());
