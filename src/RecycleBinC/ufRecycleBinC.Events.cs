@@ -862,10 +862,10 @@ namespace RecycleBinC
 
         internal static bool bNumRemain()
         {
-            // Icon indices from ciSsfBITBUCKET to 15 display remaining capacity, so they need
-            // redrawing when bin size changes.
-            return ((int)Param.eIconNum >= ciSsfBITBUCKET && (int)Param.eIconNum <= 15) ||
-                   ((int)oFreeIcon.eIconNum >= ciSsfBITBUCKET && (int)oFreeIcon.eIconNum <= 15);
+            // The Remain numbers display remaining capacity, so they need redrawing when bin size
+            // changes.
+            return (Param.eIconNum >= IconNum.Remain1M && Param.eIconNum <= IconNum.RemainPer) ||
+                   (oFreeIcon.eIconNum >= IconNum.Remain1M && oFreeIcon.eIconNum <= IconNum.RemainPer);
         }
 
         // フリーは常に最前面をデフォルトにしているが、スタートメニューを起動するためには

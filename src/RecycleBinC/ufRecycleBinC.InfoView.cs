@@ -186,7 +186,7 @@ namespace RecycleBinC
         {
             // This must run before notification registration, as the existing comment says. The
             // size query sets up the state that the registration below relies on.
-            if (Param.eShowRemain != 0 || bNumRemain())      // bSetNotifyRecycle より前にする。
+            if (Param.eShowRemain != CheckState.Unchecked || bNumRemain())      // bSetNotifyRecycle より前にする。
                 QuerySizeAndSetNotify();
 
             // 同じものがあるといけないので dispose しておく。
@@ -262,7 +262,7 @@ namespace RecycleBinC
                 if (info.hResult == 0) {
                     if (Param.bBinEach) {
                         sbInfo.AppendFormat("{0}{1}{2}", kvp.Key, Param.clText.DriveSpec, sItemsAndSize(info.Info.uItems, info.Info.uSize, iColumns));
-                        if (Param.eShowRemain != 0) {
+                        if (Param.eShowRemain != CheckState.Unchecked) {
                             lock (oLock) {
                                 CBitBucketVolume oBin;
                                 if (dcBinSize.TryGetValue(kvp.Key, out oBin))

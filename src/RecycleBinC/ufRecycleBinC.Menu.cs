@@ -248,7 +248,7 @@ namespace RecycleBinC {
 
             case CtMenu.ClearNew:
             case CtMenu.UndelNew:
-              sBuf = (eMenu == CtMenu.ClearNew ? ufRecycleBinC.csMenuClearNew : "新しい削除を戻す");
+              sBuf = (eMenu == CtMenu.ClearNew ? ufRecycleBinC.csMenuClearNew : ufRecycleBinC.csMenuUndelNew);
               oMenu = Util.AddMenuItem(ctMenu, sBuf, sPicture, ufRecycleBinC.csTagUndelNew, false, false, false, bEnable);
               if (bForSize) { break; }
 
@@ -346,7 +346,7 @@ namespace RecycleBinC {
               string sPictureAbout = saMenu[(((int)CtMenu.Help + 1) * 2) + 1];
               if (bShowHelp || bAbout) {
                 bool bFormSettings = fForm == ufRecycleBinC.oUfSettings;
-                sTag = "ShowHelp " + (bFormSettings ? "S" : "N");
+                sTag = ufRecycleBinC.csTagHelp + " " + (bFormSettings ? "S" : "N");
 
                 // Help becomes a submenu only when both help entries show and the menu is not
                 // shallow; otherwise they go flat at top level.
@@ -416,7 +416,7 @@ namespace RecycleBinC {
         Util.AddMenuItem(ctMenu, "bCaptureMsg", "4", false, Param.CDebug.bCaptureMsg, false, true);
       }
       // The check margin is needed only when an item that can carry a check mark may be present.
-      ctMenu.ShowCheckMargin = (Param.baMenu[ufRecycleBinC.ciSsfBITBUCKET] || Param.baMenu[(int)CtMenu.Property]) | bAll;
+      ctMenu.ShowCheckMargin = (Param.baMenu[(int)CtMenu.BinEach] || Param.baMenu[(int)CtMenu.Property]) | bAll;
     }
 
     // Methods : View

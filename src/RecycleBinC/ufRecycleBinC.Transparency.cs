@@ -293,7 +293,7 @@ namespace RecycleBinC
             // Each pass removes about iBits of the farthest pixels. If iCount drops below iBits,
             // the threshold becomes the smallest difference, so every pixel at or above it goes in
             // one pass.
-            int iBits = iSum / ciSsfBITBUCKET;
+            int iBits = iSum / 10;
             int iCount = iSum;
             while (iCount > iEnd)
             {
@@ -557,10 +557,9 @@ namespace RecycleBinC
             oRgwWallPaper.SynchronizingObject = this;
             int iMajor = Environment.OSVersion.Version.Major;
             int iMinor = Environment.OSVersion.Version.Minor;
-            // ciSsfBITBUCKET is compared here as an OS major version number. Vista (6.0), older
-            // systems and versions at or above that value watch Control Panel\Desktop WallPaper;
-            // the others watch the Internet Explorer WallpaperSource value.
-            bool bEx = iMajor >= ciSsfBITBUCKET || iMajor <= 5 || (iMajor == 6 && iMinor == 0);
+            // Vista (6.0), older systems and Windows 10 and later watch Control Panel\Desktop
+            // WallPaper; the others watch the Internet Explorer WallpaperSource value.
+            bool bEx = iMajor >= 10 || iMajor <= 5 || (iMajor == 6 && iMinor == 0);
             string sRegKey = @"HKEY_CURRENT_USER\" + (bEx ? @"Control Panel\Desktop" : @"Software\Microsoft\Internet Explorer\Desktop\General");
             string sValueName = bEx ? "WallPaper" : "WallpaperSource";
             oRgwWallPaper.StartWatchReg(sRegKey, sValueName, new Util.RegWatcher.DlgChanged(OnRgwWallPaperChanged));

@@ -249,7 +249,7 @@ namespace RecycleBinC
 
 			for(int iExt = 0 ; iExt < 2 ; ++iExt)
 			{
-				oaResIcon[8 + iExt] = Util.ExtractIconExeDllIco(
+				oaResIcon[(int)ResIcon.ExtA + iExt] = Util.ExtractIconExeDllIco(
 					Param.saIconExt[iExt], Param.iaIconIdxExt[iExt],
 					ciSmallIcon, iBitPerPixcel, out sErrText);
 
@@ -477,7 +477,7 @@ namespace RecycleBinC
 
 			// ---- free icon ----
 
-			Size oSize = oHere.eState != 0 ? oHere.oIconSize : oFreeIcon.Size;
+			Size oSize = oHere.eState != oHere.EState.Idle ? oHere.oIconSize : oFreeIcon.Size;
 
 			PrepFreeIconBmp(ref oFreeIcon.oBmpEmpty, oFreeIcon.eEmpty, oSize);
 			PrepFreeIconBmp(ref oFreeIcon.oBmpNotEmpty, oFreeIcon.eNotEmpty, oSize);
@@ -788,7 +788,7 @@ namespace RecycleBinC
 				QueryDateDelete();
 				{
 					bool b = false;
-					if(Param.eIconNum != 0 && Param.bExistOld)
+					if(Param.eIconNum != IconNum.None && Param.bExistOld)
 					{
 						// The flag is set when the oldest deleted item across all drives is older than
 						// now minus the configured age. DateMax of MaxValue means no dated items, so
@@ -890,7 +890,7 @@ namespace RecycleBinC
 				}
 
 				dtQueryLast = DateTime.Now;
-				Param.uDefectVal[0]++;
+				Param.uDefectVal[(int)DefectVal.QueryTotal]++;
 			}
 			finally
 			{

@@ -425,7 +425,7 @@ namespace RecycleBinC {
 			btIconColor.ForeColor = Param.oIconFont.Color;
 			SetFontButton(btIconFontMany, Param.oIconFontMany, null);
 			btIconManyColor.ForeColor = Param.oIconFontMany.Color;
-			foreach (Control o in oaIconNum) {o.Enabled = Param.eIconNum != 0;}
+			foreach (Control o in oaIconNum) {o.Enabled = Param.eIconNum != IconNum.None;}
 			cmFreeIconNum.SelectedIndex = (int)oFreeIcon.eIconNum;
 			nudFreeIconMany.Value = oFreeIcon.iMany;
 			tbFreeIconMany.Text = oFreeIcon.sMany;
