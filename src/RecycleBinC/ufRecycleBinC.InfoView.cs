@@ -12,7 +12,7 @@ namespace RecycleBinC
 {
     public partial class ufRecycleBinC : Form
     {
-        #region Initialisation and Dispose
+        #region ごみ箱の項目と空にする処理
 
         bool bParseBinDate(string sDate, out DateTime dtDate, string sCaller)
         {

@@ -480,7 +480,7 @@ namespace RecycleBinC
 
 
             if (bFirst) {
-                this.ttTooltip.Show("設定を適用しました。",this.OkButton);
+                this.ttTooltip.Show("設定を適用しました。",this.btOK);
                 this.tmClearApplyTooltip.Start();
             }
             else {

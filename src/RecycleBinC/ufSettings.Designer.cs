@@ -9,7 +9,7 @@ public partial class ufSettings:Form {
   /// </summary>
   void InitializeComponent() {
     components = new System.ComponentModel.Container();
-    OkButton = new System.Windows.Forms.Button();
+    btOK = new System.Windows.Forms.Button();
     btCancel = new System.Windows.Forms.Button();
     grDriveMode = new System.Windows.Forms.GroupBox();
     rbDriveExcl = new System.Windows.Forms.RadioButton();
@@ -168,18 +168,18 @@ public partial class ufSettings:Form {
     tpMenu.SuspendLayout();
     SuspendLayout();
     // 
-    // OkButton
+    // btOK
     // 
-    OkButton.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-    OkButton.Location = new System.Drawing.Point(207, 443);
-    OkButton.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
-    OkButton.Name = "btOK";
-    OkButton.Size = new System.Drawing.Size(100, 26);
-    OkButton.TabIndex = 2;
-    OkButton.Text = "&OK";
-    OkButton.UseVisualStyleBackColor = true;
-    OkButton.Click += btOK_Click;
-    OkButton.MouseUp += btOK_MouseUp;
+    btOK.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+    btOK.Location = new System.Drawing.Point(207, 443);
+    btOK.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
+    btOK.Name = "btOK";
+    btOK.Size = new System.Drawing.Size(100, 26);
+    btOK.TabIndex = 2;
+    btOK.Text = "&OK";
+    btOK.UseVisualStyleBackColor = true;
+    btOK.Click += btOK_Click;
+    btOK.MouseUp += btOK_MouseUp;
     // 
     // btCancel
     // 
@@ -1919,7 +1919,7 @@ public partial class ufSettings:Form {
     // 
     // ufSettings
     // 
-    AcceptButton = OkButton;
+    AcceptButton = btOK;
     AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
     AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
     AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
@@ -1927,7 +1927,7 @@ public partial class ufSettings:Form {
     ClientSize = new System.Drawing.Size(431, 476);
     Controls.Add(btReset);
     Controls.Add(btCancel);
-    Controls.Add(OkButton);
+    Controls.Add(btOK);
     Controls.Add(tcSettings);
     Font = new System.Drawing.Font("メイリオ", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 128);
     FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;

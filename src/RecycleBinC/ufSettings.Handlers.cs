@@ -31,13 +31,13 @@ namespace RecycleBinC {
             // マウス中ボタンは適用として機能
             if (e.Button == System.Windows.Forms.MouseButtons.Middle) {
                 bSettingsApply = true;
-                btOK_Click(OkButton, null);
+                btOK_Click(btOK, null);
             }
         }
         private void tmClearApplyTooltip_Tick(object sender, System.EventArgs e) {
             tmClearApplyTooltip.Stop();
-            ttTooltip.Hide(OkButton);
-            ttTooltip.SetToolTip(OkButton, csOkTooltip);
+            ttTooltip.Hide(btOK);
+            ttTooltip.SetToolTip(btOK, csOkTooltip);
         }
 
         private void cmIcon_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e) {

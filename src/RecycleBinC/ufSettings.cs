@@ -22,7 +22,7 @@ namespace RecycleBinC {
 		private bool bCmInfoPosVisibled;
 
 		private System.ComponentModel.IContainer components;
-		private Button OkButton;
+		private Button btOK;
 		private Button btCancel;
 		private GroupBox grDriveMode;
 		private RadioButton rbDriveExcl;
