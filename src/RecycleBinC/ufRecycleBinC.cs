@@ -1019,9 +1019,8 @@ namespace RecycleBinC
 						oFsw.Path = sFullName;
 						oFsw.NotifyFilter = NotifyFilters.DirectoryName;
 						oFsw.IncludeSubdirectories = false;
-						string s1 = Environment.OSVersion.Version.Major >= ciVerVista 
+						oFsw.Filter = Environment.OSVersion.Version.Major >= ciVerVista 
 							? "$RECYCLE.BIN" : "RECYCLER";
-						oFsw.Filter = s1;
 					}
 
 					oFsw.Changed += new FileSystemEventHandler(oFsw_Changed);

@@ -364,15 +364,15 @@ namespace RecycleBinC
 
             //	情報詳細
             int iLen = Enum.GetValues(typeof(SizeFmt)).Length;
-            iTag = ( int )this.cmSizeFmt.SelectedIndex;
+            iTag = this.cmSizeFmt.SelectedIndex;
             // The combo lists every SizeFmt twice: the first iLen entries use 1024 as the unit and
             // the next iLen use 1000. For example, with iLen = 4, index 5 gives 1000-based format
             // 1.
             Param.bSizeUnitB = iTag < iLen;   //	1024分位 or 1000
             Param.eSizeFmt = ( SizeFmt )(Param.bSizeUnitB ? iTag : iTag - iLen);
-            Param.iLucidDigit = ( int )this.cmSizeDigit.SelectedIndex + 1;
+            Param.iLucidDigit = this.cmSizeDigit.SelectedIndex + 1;
 
-            iTag = ( int )this.cmSpaceFmt.SelectedIndex;
+            iTag = this.cmSpaceFmt.SelectedIndex;
             Param.clSpace.bSizeFmt = iTag == 0;
             if( Param.clSpace.bSizeFmt ){
                 Param.clSpace.bUnitB = Param.bSizeUnitB;
@@ -385,11 +385,11 @@ namespace RecycleBinC
                 iTag--;
                 Param.clSpace.bUnitB = iTag < iLen;   //	1024分位 or 1000
                 Param.clSpace.eFormat = (SizeFmt)(Param.clSpace.bUnitB ? iTag : iTag - iLen);
-                Param.clSpace.iDigit = ( int )this.cmSpaceDigit.SelectedIndex + 1;
+                Param.clSpace.iDigit = this.cmSpaceDigit.SelectedIndex + 1;
             }
 
             Param.eDateFmt = ( DateFmt )this.cmDateFormat.SelectedIndex;
-            Param.iDateDigit = ( int )this.cmDateDigit.SelectedIndex + 1;
+            Param.iDateDigit = this.cmDateDigit.SelectedIndex + 1;
             ufRecycleBinC.SetDateFormatAgo();
 
 
