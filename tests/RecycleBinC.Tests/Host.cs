@@ -32,8 +32,10 @@ namespace RecycleBinC.Tests
 				if (done || form == null || !form.IsHandleCreated) return;
 				done = true;
 				write("ini " + Param.sPathIni);
-				// A program that this one starts (再起動) ends once it has started.
+				// A program that this one starts (再起動) ends once it has started, and writes a log
+				// of its own: appends from two processes to one file can overwrite each other.
 				Environment.SetEnvironmentVariable("RBC_HOST_STEP", "end");
+				Environment.SetEnvironmentVariable("RBC_HOST_LOG", log + ".restarted");
 				// Taken from the message loop, so that this timer answers the step's message boxes.
 				form.BeginInvoke((Action)(() => {
 				switch (step) {

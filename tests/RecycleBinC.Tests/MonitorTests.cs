@@ -17,12 +17,14 @@ namespace RecycleBinC.Tests
 			var now = DateTime.Now;
 			Bin.Add("/tmp/rbc-test/a.txt", 100, now.AddDays(-3));
 			Bin.Add("/tmp/rbc-test/b.txt", 2000, now.AddMinutes(-5));
-			App.Do(() => App.Form.QueryAndSetNotify());
 			var all = App.Field<RecycleBinInfo>(App.Form, "oBinAll");
-			Assert.Equal(2UL, all.Info.uItems);
-			Assert.Equal(2100UL, all.Info.uSize);
-			Assert.Equal(Minute(now.AddDays(-3)), all.DateMin);
-			Assert.Equal(Minute(now.AddMinutes(-5)), all.DateMax);
+			// Read on the UI thread: a query that the program starts by itself (tmQuery's tick)
+			// resets the totals there before it counts them again.
+			var read = App.Get(() => { App.Form.QueryAndSetNotify(); return new { all.Info, all.DateMin, all.DateMax }; });
+			Assert.Equal(2UL, read.Info.uItems);
+			Assert.Equal(2100UL, read.Info.uSize);
+			Assert.Equal(Minute(now.AddDays(-3)), read.DateMin);
+			Assert.Equal(Minute(now.AddMinutes(-5)), read.DateMax);
 		}
 
 		[Fact]
@@ -31,17 +33,17 @@ namespace RecycleBinC.Tests
 			Bin.Clear();
 			var mode = Param.eDriveMode;
 			string spec = Param.sDriveSpec;
-			Param.eDriveMode = DriveMode.DriveSpec;
-			Param.sDriveSpec = ",C";
-			try {
-				Assert.ThrowsAny<Exception>(() => App.Do(() => App.Form.QueryAndSetNotify()));
-			} finally {
-				Param.eDriveMode = mode;
-				Param.sDriveSpec = spec;
-			}
+			// Set, queried and put back in one step on the UI thread, so that no query that the
+			// program starts by itself (a timer tick) runs with the bad spec and ends its loop.
+			Assert.NotNull(App.Get(() => {
+				Param.eDriveMode = DriveMode.DriveSpec;
+				Param.sDriveSpec = ",C";
+				try { App.Form.QueryAndSetNotify(); return null; }
+				catch (Exception x) { return x; }
+				finally { Param.eDriveMode = mode; Param.sDriveSpec = spec; }
+			}));
 			Bin.Add("/tmp/rbc-test/a.txt", 100, DateTime.Now);
-			App.Do(() => App.Form.QueryAndSetNotify());
-			Assert.Equal(1UL, App.Field<RecycleBinInfo>(App.Form, "oBinAll").Info.uItems);
+			Assert.Equal(1UL, App.Get(() => { App.Form.QueryAndSetNotify(); return App.Field<RecycleBinInfo>(App.Form, "oBinAll").Info.uItems; }));
 		}
 
 		[Fact]

@@ -92,10 +92,10 @@ namespace RecycleBinC.Tests
 			Assert.False(File.Exists(dir + "/a.txt"));
 			Assert.False(Directory.Exists(dir + "/sub"));
 			Assert.Equal(new[] { dir + "/a.txt", dir + "/sub" }, Bin.Originals);
-			App.Do(() => App.Form.QueryAndSetNotify());
-			var all = App.Field<RecycleBinInfo>(App.Form, "oBinAll");
-			Assert.Equal(2UL, all.Info.uItems);
-			Assert.Equal(8UL, all.Info.uSize);
+			// Read on the UI thread (see MonitorTests).
+			var info = App.Get(() => { App.Form.QueryAndSetNotify(); return App.Field<RecycleBinInfo>(App.Form, "oBinAll").Info; });
+			Assert.Equal(2UL, info.uItems);
+			Assert.Equal(8UL, info.uSize);
 		}
 	}
 }

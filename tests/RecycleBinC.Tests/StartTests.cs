@@ -125,20 +125,24 @@ namespace RecycleBinC.Tests
 			}
 		}
 
-		/// <summary>Runs the program, and waits for the one it starts again to end too.</summary>
+		/// <summary>
+		/// Runs the program, and waits for the one it starts again to end too. Returns both logs
+		/// (the restarted program writes its own, see Host).
+		/// </summary>
 		private static string RunTwice(string step, string answers, params string[] args)
 		{
-			string logFile = App.NewLogFile();
+			string logFile = App.NewLogFile(), restarted = logFile + ".restarted", log;
 			using (var p = App.StartProcess(step, answers, logFile, args)) {
 				Assert.True(p.WaitForExit(90000), "the program did not end");
 				Assert.Equal(0, p.ExitCode);
 			}
 			var end = DateTime.Now.AddSeconds(60);
-			while (Regex.Matches(File.ReadAllText(logFile), "^exit 0$", RegexOptions.Multiline).Count < 2) {
+			while (Regex.Matches(log = File.ReadAllText(logFile) + (File.Exists(restarted) ? File.ReadAllText(restarted) : ""),
+				"^exit 0$", RegexOptions.Multiline).Count < 2) {
 				Assert.True(DateTime.Now < end, "the restarted program did not end");
 				System.Threading.Thread.Sleep(500);
 			}
-			return File.ReadAllText(logFile);
+			return log;
 		}
 
 		[Fact]
